@@ -1,0 +1,49 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+
+
+namespace welnolor
+   {
+    class ProcessMemoryWorkApi
+    {
+        /// <summary>
+        /// The handle this returns must be released with CloseHandle.
+        /// </summary>
+        [DllImport("kernel32.dll", EntryPoint = "OpenProcess")]
+        public static extern IntPtr OpenProcess(uint dwDesiredAccess, int bInheritHandle, uint dwProcessId);
+
+        [DllImport("kernel32.dll", EntryPoint = "CloseHandle")]
+        public static extern int CloseHandle(IntPtr hObject);
+
+        [DllImport("kernel32.dll", EntryPoint = "WriteProcessMemory")]
+        public static extern int WriteProcessMemory(IntPtr hProcess, IntPtr lpBaseAddress, byte[] lpBuffer, int size, int[] write);
+
+
+        [DllImport("kernel32.dll", EntryPoint = "ReadProcessMemory")]
+        public static extern int ReadProcessMemory(IntPtr hProcess, IntPtr lpBaseAddress, byte[] lpBuffer, int size, int[] read);
+
+        public static Process[] getprocess(string name)
+        {
+            // Takes the process name without the ".exe" extension and returns an empty array when
+            // none match.
+            Process[] ProcessId = Process.GetProcessesByName(name);
+            return ProcessId;
+        }
+        public static IntPtr gethandle(Process[] ProcessID)
+        {
+            // 0x1F0FFF is the full access mask used by older Windows versions.
+            const uint PROCESS_ALL_ACCESS = 0x1F0FFF;
+
+            if (ProcessID.Length > 0)
+            {
+                // Only the first match is opened. OpenProcess returns IntPtr.Zero on failure, so
+                // callers must check for Zero either way.
+                IntPtr handle = OpenProcess(PROCESS_ALL_ACCESS, 0, (uint)ProcessID[0].Id);
+                return handle;
+            }
+            else
+                return IntPtr.Zero;
+        }
+    }
+}

@@ -219,6 +219,327 @@ namespace welnolor
         public static  int stringnum = 2;
 
         /// <summary>
+        /// Display text of an item code: its effect name. lastskills shows its item columns
+        /// through it too.
+        /// </summary>
+        public static string showskill(double code)
+        {
+            // Compares the whole stored double with each code. An item code not in the table
+            // shows as empty text.
+            int i = 0;
+            for (; i < learnedskillskillset.GetLength(0) ; i++)
+            {
+                if (code == learnedskillskillset[i, 0])
+                {
+                    break;
+                }
+            }
+            if (i >= learnedskillskillset.GetLength(0)) return "";
+            return learnedskillskillname[i];
+        }
+
+        /// <summary>
+        /// Display text of a modify value, decoded by the effect of the item code before it.
+        /// </summary>
+        public static object showvalue(double code, double value)
+        {
+            // Looks up the effect of the item code. An unknown effect shows empty text.
+            int j = 0;
+            for (; j < learnedskillskillset.GetLength(0); j++)
+            {
+                if (code == learnedskillskillset[j, 0])
+                {
+                    break;
+                }
+            }
+            if (j == learnedskillskillset.GetLength(0)) return "";
+            double per;
+            switch (learnedskillskillset[j, 1])
+            {
+                case 0:
+                    per = (double)(Convert.ToInt32(value) & 0xff);
+                    break;
+                case 1:
+                    per = (double)(Convert.ToInt32(value) & 0xffff);
+                    break;
+                case 2:
+                    // Sign extension: shift left 16, then arithmetic shift
+                    // right 16. Example: 0xFFF8 becomes -8, and scale 4 then
+                    // shows -1.
+                    int ii=( Convert.ToInt32(value) & 0xffff);
+                    ii <<= (32 - 16);
+                    ii >>= (32 - 16);
+                    per = Convert.ToDouble(ii);
+                    break;
+                default:
+                    per = 0;
+                    break;
+            }
+            switch (learnedskillskillset[j, 2])
+            {
+                case 2:
+                    per /= 2;
+                    break;
+                case 3:
+                    per /= 4;
+                    break;
+                case 4:
+                    per /= 8;
+                    break;
+                case 5:
+                    per /= 100;
+                    break;
+                case 6:
+                    // Example: a byte of 3 shows 96. The row maximum 0x1fe0 is
+                    // 0xff * 32.
+                    per *= 32;
+                    break;
+                case 7:
+                    per *= 128;
+                    break;
+                case 8:
+                    // Example: 26214 shows about 100 (99.998).
+                    per /= 262.144;
+                    break;
+                case 9:
+                    // Example: 0x1000 shows 120 - 16 = 104.
+                    per = 120 - per / 256.0;
+                    break;
+                case 10:
+                    per /= 16.0;
+                    break;
+                case 11:
+                    per /= 256.0;
+                    break;
+                case 12:
+                    per /= 10.0;
+                    break;
+                case 13:
+                    // Example: 0x7530 (30000) shows 0.
+                    per = 30000 - per;
+                    break;
+                case 14:
+                    // Example: the row maximum 0x18e7 (6375) is 0xff * 25.
+                    per *= 25.0;
+                    break;
+                case 22:
+                    per--;
+                    break;
+                case 23:
+                    // Keeps the low 5 bits and caps at 17, the last index of
+                    // arms.
+                    per = (double)(Convert.ToInt32(per) & 31);
+                    if (per > 17) per = 17;
+                    break;
+                case 24:
+                    // Keeps the low 2 bits and caps at 2, the last index of
+                    // syss.
+                    per = (double)(Convert.ToInt32(per) & 3);
+                    if (per > 2) per = 2;
+                    break;
+                case 25:
+                    per = (double)(Convert.ToInt32(per) & 7);
+                    if (per > 7) per = 7;
+                    break;
+                case 26:
+                    per = -per;
+                    break;
+                case 27:
+                    per = -per / 256;
+                    break;
+                case 28:
+                    per = (double)(Convert.ToInt32(per) & 3);
+                    break;
+                case 29:
+                    per /= 8.0;
+                    break;
+                case 35:
+                    if (per > 'y' || per < 'A' || ( per<'a' && per > 'Y'))
+                    {
+                       per=50;
+                    }
+                    else
+                    {
+                         if (per > 'a') per-=7;
+                         per -= 'A';
+                    }
+                    break;
+            }
+            // These effects reread the scaled value as bit flags. A flag that
+            // is not set leaves its entry null, which concatenates as empty
+            // text. Example: 0x24 gives "|致伤无效||直接攻击体力2|". (0x24 & 0x30) >> 4
+            // is 2.
+            if (learnedskillskillname[j] == "致伤捕缚等")
+            {
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[5];
+                if ((i & 4) != 0) ss[0] = "|致伤无效|";
+                if ((i & 8) != 0) ss[1] = "|捕缚无效|";
+                if ((i & 0x30) != 0) ss[2] = "|直接攻击体力" + Convert.ToString((i & 0x30) >> 4) + "|";
+                if ((i & 0x40) != 0) ss[3] = "|体力下降无效|";
+                if ((i & 0x80) != 0) ss[4] = "|自动归阵（hasBUG）|";
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4];
+            }
+            else if (learnedskillskillname[j] == "教师特攻增加类" || learnedskillskillname[j] == "教师普攻增加类" || learnedskillskillname[j] == "教师战法增加类" || learnedskillskillname[j] == "教师混乱挑衅增加类")
+            {
+                // The low 2 bits pick one of the four attributes.
+                int i = Convert.ToInt32(per);
+                i&=3;
+                return attributes[i];
+            }
+            else if (learnedskillskillname[j] == "自动战法号")
+            {
+                // The low 10 bits are a 战法 number, and bits 0x400, 0x800 and
+                // 0x1000 are shown as flags. A value of 0 shows empty text. An
+                // empty abilitysname entry falls back to the number. Example:
+                // 0x0C05 shows 战法 5 with 有战法图, 有信息条 and 自己发动.
+                int i = Convert.ToInt32(per);
+                string[] ss=new string[4];
+                if (i != 0)
+                {
+                    if (MainWindow.mw.abilitysname[i & 0x3ff] == "") ss[0] = "|战法号" + Convert.ToString(i & 0x3ff) + "|";
+                    else ss[0] = "|" + MainWindow.mw.abilitysname[i & 0x3ff] + "|";
+                    if ((i & 0x400) != 0) ss[1] = "|有战法图|";
+                    else ss[1] = "|无战法图|";
+                    if ((i & 0x800) != 0) ss[2] = "|有信息条|";
+                    else ss[2] = "|无信息条|";
+                    if ((i & 0x1000) != 0) ss[3] = "|敌人发动|";
+                    else ss[3] = "|自己发动|";
+                }
+                return ss[0] + ss[1] + ss[2] + ss[3];
+            }
+            else if (learnedskillskillname[j] == "战法触发延时阶段号")
+            {
+                // Bits 0 to 4 each add one stage label. Example: 0x11 gives
+                // "|原战法||自动战法|".
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[5];
+
+                if (i != 0)
+                {
+                    if ((i & 0x0001) != 0) ss[0] = "|原战法|";
+                    if ((i & 0x0002) != 0) ss[1] = "|连锁1|";
+                    if ((i & 0x0004) != 0) ss[2] = "|连锁2|";
+                    if ((i & 0x0008) != 0) ss[3] = "|连锁3|";
+                    if ((i & 0x0010) != 0) ss[4] = "|自动战法|";
+                }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4];
+            }
+            else if (learnedskillskillname[j] == "普攻对己延时")
+            {
+                // Each of the six delay effects maps its eight bits onto its
+                // own range of lastskillsname. 普攻 uses entries 0 to 15, 特攻 16
+                // to 31 and 战法 32 to 47, so that list needs at least 48
+                // entries. Bit k here is entry k. An empty name shows the
+                // entry number.
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[8];
+                if (i != 0)
+                    for (int k = 0; k < 8; k++)
+                        if ((i & (1 << k)) != 0)
+                        {
+                            if (MainWindow.mw.lastskillsname[k] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k] + "|";
+                            else ss[k] = "|" + Convert.ToString(k) + "|";
+                        }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
+            }
+            else if (learnedskillskillname[j] == "普攻对敌延时")
+            {
+                // Bit k is entry k + 8. Example: 0x05 shows entries 8 and 10.
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[8];
+
+                if (i != 0)
+                    for (int k = 0; k < 8; k++)
+                        if ((i & (1 << k)) != 0)
+                        {
+                            if (MainWindow.mw.lastskillsname[k + 8] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 8] + "|";
+                            else ss[k] = "|" + Convert.ToString(k + 8) + "|";
+                        }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
+            }
+            else if (learnedskillskillname[j] == "特攻对己延时")
+            {
+                // Bit k is entry k + 16.
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[8];
+
+                if (i != 0)
+                    for (int k = 0; k < 8; k++)
+                        if ((i & (1 << k)) != 0)
+                        {
+                            if (MainWindow.mw.lastskillsname[k + 16] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 16] + "|";
+                            else ss[k] = "|" + Convert.ToString(k + 16) + "|";
+                        }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
+            }
+            else if (learnedskillskillname[j] == "特攻对敌延时")
+            {
+                // Bit k is entry k + 24.
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[8];
+                if (i != 0)
+                    for (int k = 0; k < 8; k++)
+                        if ((i & (1 << k)) != 0)
+                        {
+                            if (MainWindow.mw.lastskillsname[k + 24] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 24] + "|";
+                            else ss[k] = "|" + Convert.ToString(k + 24) + "|";
+                        }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
+            }
+            else if (learnedskillskillname[j] == "战法对己延时")
+            {
+                // Bit k is entry k + 32.
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[8];
+                if (i != 0)
+                    for (int k = 0; k < 8; k++)
+                        if ((i & (1 << k)) != 0)
+                        {
+                            if (MainWindow.mw.lastskillsname[k + 32] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 32] + "|";
+                            else ss[k] = "|" + Convert.ToString(k + 32) + "|";
+                        }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
+            }
+            else if (learnedskillskillname[j] == "战法对敌延时")
+            {
+                // Bit k is entry k + 40.
+                int i = Convert.ToInt32(per);
+                string[] ss = new string[8];
+
+                if (i != 0)
+                    for (int k = 0; k < 8; k++)
+                        if ((i & (1 << k)) != 0)
+                        {
+                            if (MainWindow.mw.lastskillsname[k + 40] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 40] + "|";
+                            else ss[k] = "|" + Convert.ToString(k + 40) + "|";
+                        }
+                return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
+            }
+            else if (learnedskillskillname[j] == "强制兵种")
+            {
+                // Masking keeps per non-negative for this row. Any value past
+                // the list shows empty text.
+                if (per < arms.Length) return arms[(int)per];
+                else return "";
+            }
+            else if (learnedskillskillname[j] == "强制系统")
+            {
+                if (per < syss.Length) return syss[(int)per];
+                else return "";
+            }
+            else if (learnedskillskillname[j] == "强制特攻")
+            {
+                if (per < attaract.Length) return attaract[(int)per];
+                else return "";
+            }
+
+            // All other effects show the scaled number as text, formatted in
+            // the current culture.
+            return Convert.ToString(per);
+        }
+
+        /// <summary>
         /// One skill record. Values are kept raw in dou and str, and the indexer turns them into
         /// display text for the grid columns.
         /// </summary>
@@ -275,318 +596,9 @@ namespace welnolor
                             return str[learnedskillset[index,1]];
                         default:
                             if (learnedskillsname[index] == "1x特技项" || learnedskillsname[index] == "2x特技项" || learnedskillsname[index] == "3x特技项" || learnedskillsname[index] == "4x特技项")
-                            {
-                                // Compares the whole stored double with each code. An item code
-                                // not in the table shows as empty text.
-                                int i = 0;
-                                for (; i < learnedskillskillset.GetLength(0) ; i++)
-                                {
-                                    if (dou[learnedskillset[index, 1]] == learnedskillskillset[i, 0])
-                                    {
-                                        break;
-                                    }
-                                }
-                                if (i >= learnedskillskillset.GetLength(0)) return "";
-                                return learnedskillskillname[i];
-                            }
+                                return showskill(dou[learnedskillset[index, 1]]);
                             else if (learnedskillsname[index] == "1x修改值" || learnedskillsname[index] == "2x修改值" || learnedskillsname[index] == "3x修改值" || learnedskillsname[index] == "4x修改值")
-                            {
-                                // Looks up the effect of the item column just before this one. An
-                                // unknown effect shows empty text.
-                                int j = 0;
-                                for (; j < learnedskillskillset.GetLength(0); j++)
-                                {
-                                    if (dou[learnedskillset[index-1, 1]] == learnedskillskillset[j, 0])
-                                    {
-                                        break;
-                                    }
-                                }
-                                if (j == learnedskillskillset.GetLength(0)) return "";
-                                double per;
-                                switch (learnedskillskillset[j, 1])
-                                {
-                                    case 0:
-                                        per = (double)(Convert.ToInt32(dou[learnedskillset[index, 1]]) & 0xff);
-                                        break;
-                                    case 1:
-                                        per = (double)(Convert.ToInt32(dou[learnedskillset[index, 1]]) & 0xffff);
-                                        break;
-                                    case 2:
-                                        // Sign extension: shift left 16, then arithmetic shift
-                                        // right 16. Example: 0xFFF8 becomes -8, and scale 4 then
-                                        // shows -1.
-                                        int ii=( Convert.ToInt32(dou[learnedskillset[index, 1]]) & 0xffff);
-                                        ii <<= (32 - 16);
-                                        ii >>= (32 - 16);
-                                        per = Convert.ToDouble(ii);
-                                        break;
-                                    default:
-                                        per = 0;
-                                        break;
-                                }
-                                switch (learnedskillskillset[j, 2])
-                                {
-                                    case 2:
-                                        per /= 2;
-                                        break;
-                                    case 3:
-                                        per /= 4;
-                                        break;
-                                    case 4:
-                                        per /= 8;
-                                        break;
-                                    case 5:
-                                        per /= 100;
-                                        break;
-                                    case 6:
-                                        // Example: a byte of 3 shows 96. The row maximum 0x1fe0 is
-                                        // 0xff * 32.
-                                        per *= 32;
-                                        break;
-                                    case 7:
-                                        per *= 128;
-                                        break;
-                                    case 8:
-                                        // Example: 26214 shows about 100 (99.998).
-                                        per /= 262.144;
-                                        break;
-                                    case 9:
-                                        // Example: 0x1000 shows 120 - 16 = 104.
-                                        per = 120 - per / 256.0;
-                                        break;
-                                    case 10:
-                                        per /= 16.0;
-                                        break;
-                                    case 11:
-                                        per /= 256.0;
-                                        break;
-                                    case 12:
-                                        per /= 10.0;
-                                        break;
-                                    case 13:
-                                        // Example: 0x7530 (30000) shows 0.
-                                        per = 30000 - per;
-                                        break;
-                                    case 14:
-                                        // Example: the row maximum 0x18e7 (6375) is 0xff * 25.
-                                        per *= 25.0;
-                                        break;
-                                    case 22:
-                                        per--;
-                                        break;
-                                    case 23:
-                                        // Keeps the low 5 bits and caps at 17, the last index of
-                                        // arms.
-                                        per = (double)(Convert.ToInt32(per) & 31);
-                                        if (per > 17) per = 17;
-                                        break;
-                                    case 24:
-                                        // Keeps the low 2 bits and caps at 2, the last index of
-                                        // syss.
-                                        per = (double)(Convert.ToInt32(per) & 3);
-                                        if (per > 2) per = 2;
-                                        break;
-                                    case 25:
-                                        per = (double)(Convert.ToInt32(per) & 7);
-                                        if (per > 7) per = 7;
-                                        break;
-                                    case 26:
-                                        per = -per;
-                                        break;
-                                    case 27:
-                                        per = -per / 256;
-                                        break;
-                                    case 28:
-                                        per = (double)(Convert.ToInt32(per) & 3);
-                                        break;
-                                    case 29:
-                                        per /= 8.0;
-                                        break;
-                                    case 35:
-                                        if (per > 'y' || per < 'A' || ( per<'a' && per > 'Y'))
-                                        {
-                                           per=50;
-                                        }
-                                        else
-                                        {
-                                             if (per > 'a') per-=7;
-                                             per -= 'A';
-                                        }
-                                        break;
-                                }
-                                // These effects reread the scaled value as bit flags. A flag that
-                                // is not set leaves its entry null, which concatenates as empty
-                                // text. Example: 0x24 gives "|致伤无效||直接攻击体力2|". (0x24 & 0x30) >> 4
-                                // is 2.
-                                if (learnedskillskillname[j] == "致伤捕缚等")
-                                {
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[5];
-                                    if ((i & 4) != 0) ss[0] = "|致伤无效|";
-                                    if ((i & 8) != 0) ss[1] = "|捕缚无效|";
-                                    if ((i & 0x30) != 0) ss[2] = "|直接攻击体力" + Convert.ToString((i & 0x30) >> 4) + "|";
-                                    if ((i & 0x40) != 0) ss[3] = "|体力下降无效|";
-                                    if ((i & 0x80) != 0) ss[4] = "|自动归阵（hasBUG）|";
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4];
-                                }
-                                else if (learnedskillskillname[j] == "教师特攻增加类" || learnedskillskillname[j] == "教师普攻增加类" || learnedskillskillname[j] == "教师战法增加类" || learnedskillskillname[j] == "教师混乱挑衅增加类")
-                                {
-                                    // The low 2 bits pick one of the four attributes.
-                                    int i = Convert.ToInt32(per);
-                                    i&=3;
-                                    return attributes[i];
-                                }
-                                else if (learnedskillskillname[j] == "自动战法号")
-                                {
-                                    // The low 10 bits are a 战法 number, and bits 0x400, 0x800 and
-                                    // 0x1000 are shown as flags. A value of 0 shows empty text. An
-                                    // empty abilitysname entry falls back to the number. Example:
-                                    // 0x0C05 shows 战法 5 with 有战法图, 有信息条 and 自己发动.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss=new string[4];
-                                    if (i != 0)
-                                    {
-                                        if (MainWindow.mw.abilitysname[i & 0x3ff] == "") ss[0] = "|战法号" + Convert.ToString(i & 0x3ff) + "|";
-                                        else ss[0] = "|" + MainWindow.mw.abilitysname[i & 0x3ff] + "|";
-                                        if ((i & 0x400) != 0) ss[1] = "|有战法图|";
-                                        else ss[1] = "|无战法图|";
-                                        if ((i & 0x800) != 0) ss[2] = "|有信息条|";
-                                        else ss[2] = "|无信息条|";
-                                        if ((i & 0x1000) != 0) ss[3] = "|敌人发动|";
-                                        else ss[3] = "|自己发动|";
-                                    }
-                                    return ss[0] + ss[1] + ss[2] + ss[3];
-                                }
-                                else if (learnedskillskillname[j] == "战法触发延时阶段号")
-                                {
-                                    // Bits 0 to 4 each add one stage label. Example: 0x11 gives
-                                    // "|原战法||自动战法|".
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[5];
-
-                                    if (i != 0)
-                                    {
-                                        if ((i & 0x0001) != 0) ss[0] = "|原战法|";
-                                        if ((i & 0x0002) != 0) ss[1] = "|连锁1|";
-                                        if ((i & 0x0004) != 0) ss[2] = "|连锁2|";
-                                        if ((i & 0x0008) != 0) ss[3] = "|连锁3|";
-                                        if ((i & 0x0010) != 0) ss[4] = "|自动战法|";
-                                    }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4];
-                                }
-                                else if (learnedskillskillname[j] == "普攻对己延时")
-                                {
-                                    // Each of the six delay effects maps its eight bits onto its
-                                    // own range of lastskillsname. 普攻 uses entries 0 to 15, 特攻 16
-                                    // to 31 and 战法 32 to 47, so that list needs at least 48
-                                    // entries. Bit k here is entry k. An empty name shows the
-                                    // entry number.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[8];
-                                    if (i != 0)
-                                        for (int k = 0; k < 8; k++)
-                                            if ((i & (1 << k)) != 0)
-                                            {
-                                                if (MainWindow.mw.lastskillsname[k] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k] + "|";
-                                                else ss[k] = "|" + Convert.ToString(k) + "|";
-                                            }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
-                                }
-                                else if (learnedskillskillname[j] == "普攻对敌延时")
-                                {
-                                    // Bit k is entry k + 8. Example: 0x05 shows entries 8 and 10.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[8];
-
-                                    if (i != 0)
-                                        for (int k = 0; k < 8; k++)
-                                            if ((i & (1 << k)) != 0)
-                                            {
-                                                if (MainWindow.mw.lastskillsname[k + 8] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 8] + "|";
-                                                else ss[k] = "|" + Convert.ToString(k + 8) + "|";
-                                            }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
-                                }
-                                else if (learnedskillskillname[j] == "特攻对己延时")
-                                {
-                                    // Bit k is entry k + 16.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[8];
-
-                                    if (i != 0)
-                                        for (int k = 0; k < 8; k++)
-                                            if ((i & (1 << k)) != 0)
-                                            {
-                                                if (MainWindow.mw.lastskillsname[k + 16] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 16] + "|";
-                                                else ss[k] = "|" + Convert.ToString(k + 16) + "|";
-                                            }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
-                                }
-                                else if (learnedskillskillname[j] == "特攻对敌延时")
-                                {
-                                    // Bit k is entry k + 24.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[8];
-                                    if (i != 0)
-                                        for (int k = 0; k < 8; k++)
-                                            if ((i & (1 << k)) != 0)
-                                            {
-                                                if (MainWindow.mw.lastskillsname[k + 24] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 24] + "|";
-                                                else ss[k] = "|" + Convert.ToString(k + 24) + "|";
-                                            }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
-                                }
-                                else if (learnedskillskillname[j] == "战法对己延时")
-                                {
-                                    // Bit k is entry k + 32.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[8];
-                                    if (i != 0)
-                                        for (int k = 0; k < 8; k++)
-                                            if ((i & (1 << k)) != 0)
-                                            {
-                                                if (MainWindow.mw.lastskillsname[k + 32] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 32] + "|";
-                                                else ss[k] = "|" + Convert.ToString(k + 32) + "|";
-                                            }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
-                                }
-                                else if (learnedskillskillname[j] == "战法对敌延时")
-                                {
-                                    // Bit k is entry k + 40.
-                                    int i = Convert.ToInt32(per);
-                                    string[] ss = new string[8];
-
-                                    if (i != 0)
-                                        for (int k = 0; k < 8; k++)
-                                            if ((i & (1 << k)) != 0)
-                                            {
-                                                if (MainWindow.mw.lastskillsname[k + 40] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[k + 40] + "|";
-                                                else ss[k] = "|" + Convert.ToString(k + 40) + "|";
-                                            }
-                                    return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
-                                }
-                                else if (learnedskillskillname[j] == "强制兵种")
-                                {
-                                    // Masking keeps per non-negative for this row. Any value past
-                                    // the list shows empty text.
-                                    if (per < arms.Length) return arms[(int)per];
-                                    else return "";
-                                }
-                                else if (learnedskillskillname[j] == "强制系统")
-                                {
-                                    if (per < syss.Length) return syss[(int)per];
-                                    else return "";
-                                }
-                                else if (learnedskillskillname[j] == "强制特攻")
-                                {
-                                    if (per < attaract.Length) return attaract[(int)per];
-                                    else return "";
-                                }
-
-                                // All other effects show the scaled number as text, formatted in
-                                // the current culture.
-                                return Convert.ToString(per);
-                            }
+                                return showvalue(dou[learnedskillset[index-1, 1]], dou[learnedskillset[index, 1]]);
                             else return dou[learnedskillset[index, 1]];
                     }
 

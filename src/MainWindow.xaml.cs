@@ -1237,6 +1237,7 @@ namespace welnolor {
         private void loadarmyattributes() {
             armyattributeitems = new ObservableCollection<armyattributes.armyattribute>();
             gridView_armyattributes.Columns.Clear();
+            gridView_armyattributes_Columns.Clear();
             for (int k = 0; k < gridViewname_armyattributes.Length; k++) {
                 GridViewColumn gvcc = new GridViewColumn();
                 if (k < 5) {
@@ -1643,6 +1644,7 @@ namespace welnolor {
         /// </summary>
         private void othersave_Click(object sender, RoutedEventArgs e)
         {
+            if (_rulesdata.rmflag == 0 && _rulesdata.rlflag == 0) return;
             savecompositions();
             saveattributes();
             savearmyattributes();
@@ -1653,6 +1655,7 @@ namespace welnolor {
             savecharacts();
             savelastskills();
             savecitysnums();
+            savecaps();
             _rulesdata.rlwrite(true);
         }
 
@@ -1667,7 +1670,7 @@ namespace welnolor {
             // For tabs without search, switchtb returns an empty array and an unattached ListView
             // with no items.
             switchtb(out a, out q);
-            if (a.Length == 0) {
+            if (a != null && a.Length == 0) {
                 System.Windows.MessageBox.Show("请切换至可搜索列表！");
             } else if (!q.HasItems) {
                 System.Windows.MessageBox.Show("列表是空的！");
@@ -1729,8 +1732,8 @@ namespace welnolor {
 
         /// <summary>
         /// Maps the current tab header text to that tab's header names and list. The defaults are
-        /// an empty array and a new unattached ListView, so callers never get null; the empty array
-        /// marks a tab without search.
+        /// an empty array and a new unattached ListView; the empty array marks a tab without
+        /// search. The character tabs return null until loadcharacts has built their arrays.
         /// </summary>
         public void switchtb(out string[] used, out ListView lv) {
             used = new string[0];

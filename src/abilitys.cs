@@ -178,13 +178,13 @@ namespace welnolor
                                            };
 
         /// <summary>
-        /// Text for "範囲種類". The high limit is 15 but the table has 15 entries (0..14), so code 15
-        /// goes to the out-of-range branch in the indexer.
+        /// Text for "範囲種類". The high limit is 15 and the table has 16 entries, so code 15
+        /// shows 无, as in memabilitys.rangeset.
         /// </summary>
         public static string[] rangeset = {
                                                 "自部队",
                                                 "圆状",
-                                                "","","","","","","","","","","","",
+                                                "","","","","","","","","","","","","",
                                                 "无"
                                             };
 

@@ -306,7 +306,7 @@ namespace welnolor
             // 16 is the size of txtboxs. The tooltip shows the row's bounds, e.g. "-200—200".
             for (int i = 0; i < 16; i++) 
             {
-                txtboxs[i].ToolTip = Convert.ToString(limit[i, 0]) + "—" + Convert.ToString(limit[i, 1]);
+                txtboxs[i].ToolTip = Convert.ToString(limit[i < 15 ? i : 16, 0]) + "—" + Convert.ToString(limit[i < 15 ? i : 16, 1]);
                 txtboxs[i].TextChanged +=new TextChangedEventHandler(textBox_dou_TextChanged);
             }
             
@@ -342,10 +342,10 @@ namespace welnolor
                 {
                     int upper = 0;
                     int lower = 0;
-                    // Bounds come from the box's position in txtboxs, not its name, so dou16 at
-                    // position 15 uses row 15, {0,4}. Here upper receives the row's minimum and
-                    // lower its maximum.
-                    for (int i = 0; i < txtboxs.Count; i++) { if (txt.Equals(txtboxs[i])) { upper = Convert.ToInt32(limit[i, 0]); lower = Convert.ToInt32(limit[i, 1]); } }
+                    // limit is laid out by dou number, so the row is the box's position in
+                    // txtboxs except for dou16 at position 15, which uses row 16, {0,7}. Here
+                    // upper receives the row's minimum and lower its maximum.
+                    for (int i = 0; i < txtboxs.Count; i++) { if (txt.Equals(txtboxs[i])) { upper = Convert.ToInt32(limit[i < 15 ? i : 16, 0]); lower = Convert.ToInt32(limit[i < 15 ? i : 16, 1]); } }
                     // These two checks clamp the value into [min, max]. For dou13, 2000000 becomes
                     // 1000000.
                     if (Convert.ToDouble(txt.Text) > lower) { txt.Text = Convert.ToString(lower); }

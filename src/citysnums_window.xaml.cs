@@ -459,8 +459,8 @@ namespace welnolor {
 
                                     case 101:
                                     // The two-bit value lands at bits 4 and 5 and is ORed with the
-                                    // old stored value masked by 0xFCFF.
-                                    doui = Convert.ToDouble((Convert.ToInt32(doui)&3)<<4 | Convert.ToInt32(doubo)  & 0xFCFF);
+                                    // old stored value masked by 0xFFCF, which clears those bits.
+                                    doui = Convert.ToDouble((Convert.ToInt32(doui)&3)<<4 | Convert.ToInt32(doubo)  & 0xFFCF);
                                     break;
                                 }
                                  switch(gridi.way) {
@@ -591,7 +591,7 @@ namespace welnolor {
                                     break;
 
                                     case 101:
-                                    doui = Convert.ToDouble((Convert.ToInt32(doui)&3)<<4 | Convert.ToInt32(doubo)  & 0xFCFF);
+                                    doui = Convert.ToDouble((Convert.ToInt32(doui)&3)<<4 | Convert.ToInt32(doubo)  & 0xFFCF);
                                     break;
                                 }
                                  switch(gridi.way) {
@@ -1144,14 +1144,14 @@ namespace welnolor {
         }
         //技能替换后的gridview功能修改
         void skill_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            // Handler for the list boxes built in changeskill. The sender's position in cmbboxs
-            // picks the skilldounum entry that receives the chosen num. A sender not registered
-            // there changes nothing.
+            // Handler for the list boxes built in changeskill. A list box is matched to the one
+            // slot by the panel that contains it, StackPanel1, and the chosen num goes to the
+            // skilldounum entry of that slot.
             ComboBox combo0 = (sender as ComboBox);
             if (combo0.SelectedItem != null) {
                 gridviewskillwayitem gridewi = (gridviewskillwayitem)combo0.SelectedItem;
                 for(int a = 0 ; a<doubles.cmbboxs.Count;a++) {
-                    if (combo0.Equals(doubles.cmbboxs[a])) doubles[skilldounum[a]+1] = Convert.ToDouble(gridewi.num);
+                    if (combo0.Equals(doubles.cmbboxs[a]) || combo0.Parent == StackPanel1) doubles[skilldounum[a]+1] = Convert.ToDouble(gridewi.num);
                 }
             }
         }

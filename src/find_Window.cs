@@ -89,11 +89,11 @@ private void button1_Click(object sender, RoutedEventArgs e)
                     case "1X基本":
                         for (k = 0; k < 868; ++k)
                         {
-                            // In the 基本 views all of columns 0 to 7 count, as in 0X全局. Only the
-                            // dox range differs: below 14 here, 100 to 113 for 2X, and 200 to 213
-                            // for 3X.
-                            if (k < 8) n--;
-                            else { if (welnolor.characts_window.dox[k - 8, 0] < 14) n--; }
+                            // In the 基本 views only columns 0 and 1 count among the first eight,
+                            // as in the views below. The dox range is below 14 here, 100 to 113
+                            // for 2X, and 200 to 213 for 3X.
+                            if (k < 2) n--;
+                            else if (k > 7) { if (welnolor.characts_window.dox[k - 8, 0] < 14) n--; }
                             if (n == -1) { n = k; break; }
                         }
                         break;
@@ -137,8 +137,8 @@ private void button1_Click(object sender, RoutedEventArgs e)
                     case "2X基本":
                         for (k = 0; k < 868; ++k)
                         {
-                            if (k < 8) n--;
-                            else { if (welnolor.characts_window.dox[k - 8, 0] > 99 && welnolor.characts_window.dox[k - 8, 0] < 114) n--; }
+                            if (k < 2) n--;
+                            else if (k > 7) { if (welnolor.characts_window.dox[k - 8, 0] > 99 && welnolor.characts_window.dox[k - 8, 0] < 114) n--; }
                             if (n == -1) { n = k; break; }
                         }
                         break;
@@ -177,8 +177,8 @@ private void button1_Click(object sender, RoutedEventArgs e)
                     case "3X基本":
                         for (k = 0; k < 868; ++k)
                         {
-                            if (k < 8) n--;
-                            else { if (welnolor.characts_window.dox[k - 8, 0] > 199 && welnolor.characts_window.dox[k - 8, 0] < 214) n--; }
+                            if (k < 2) n--;
+                            else if (k > 7) { if (welnolor.characts_window.dox[k - 8, 0] > 199 && welnolor.characts_window.dox[k - 8, 0] < 214) n--; }
                             if (n == -1) { n = k; break; }
                         }
                         break;
@@ -386,9 +386,8 @@ private void button1_Click(object sender, RoutedEventArgs e)
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
                     int flag = 1;
-                    // Same row type and offsets as 属性设置, so this list must hold
-                    // attributes.attribute rows as well.
-                    foreach (welnolor.attributes.attribute a in List.Items)
+                    // Same offsets as 属性设置, but the rows are armyattributes.armyattribute.
+                    foreach (welnolor.armyattributes.armyattribute a in List.Items)
                     {
                         if (n == 0) k = Convert.ToString(a.num).IndexOf(s);
                         else if (n == 1) k = Convert.ToString(a.name).IndexOf(s);

@@ -564,10 +564,11 @@ namespace welnolor
 			if (comboBox.SelectedItem != null)
 			{
 				gridviewskillwayitem gi = (gridviewskillwayitem)comboBox.SelectedItem;
+				StackPanel[] panels = new StackPanel[] { StackPanel1, StackPanel3, StackPanel5 };
 
 				for (int i = 0; i < doubles.cmbboxs.Count; i++)
 				{
-					if (comboBox.Equals(doubles.cmbboxs[i]))
+					if (comboBox.Equals(doubles.cmbboxs[i]) || comboBox.Parent == panels[i])
 					{
 						doubles[skilldounum[i] + 1] = Convert.ToDouble(gi.num);
 					}

@@ -803,11 +803,11 @@ namespace welnolor
 		/// Limits the name to 10 width units: characters above 255 count as 2, the others as 1. The
 		/// text from the caret rightwards is measured first, then the text from the start up to the
 		/// caret. What doesn't fit is dropped from just before the caret, which is the text that
-		/// was just typed.
+		/// was just typed. attributes_window filters its name box with it too.
 		/// </summary>
-		private void textBox_str_TextChanged(object sender, TextChangedEventArgs e)
+		public static void textBox_str_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			if (!chtxtflg)
+			if (!chnamflg)
 			{
 				TextBox txt = sender as TextBox;
 				int index = txt.SelectionStart;
@@ -921,9 +921,9 @@ namespace welnolor
 				{
 					txboxes[j + i] = txbox[j + index];
 				}
-				chtxtflg = true;
+				chnamflg = true;
 				txt.Text = new string(txboxes);
-				chtxtflg = false;
+				chnamflg = false;
 				txt.SelectionStart = i;
 			}
 
@@ -1056,10 +1056,15 @@ namespace welnolor
 		public bool initflg = false;
 
 		/// <summary>
-		/// Shared guard for every text handler: true while a handler is rewriting a box, so the
+		/// Shared guard for the other text handlers: true while a handler is rewriting a box, so the
 		/// rewrite isn't filtered again.
 		/// </summary>
 		public bool chtxtflg = false;
+
+		/// <summary>
+		/// The guard of textBox_str_TextChanged, which is static so that other dialogs can use it.
+		/// </summary>
+		static bool chnamflg = false;
 
 		public boos bools = new boos();
 

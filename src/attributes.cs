@@ -279,14 +279,14 @@ namespace welnolor
                     _item.RaisePropertyChanged("");
                 }
                 // Column i takes its header from attributeitems[i], so the grid needs at least as
-                // many columns as there are items. An empty name falls back to the index, e.g.
-                // "属性3吸收" for i = 3.
+                // many columns as there are items. An empty name falls back to the header that
+                // loadarmyattributes gives, e.g. "属性4吸收" for i = 3.
                 for (int i = 0; i < MainWindow.mw.attributeitems.Count; i++)
                     if (MainWindow.mw.attributeitems[i]._name != "")
                         MainWindow.mw.gridView_armyattributes_Columns[i].Header =
                             MainWindow.mw.attributeitems[i]._name + "吸收";
                     else
-                        MainWindow.mw.gridView_armyattributes_Columns[i].Header = "属性" + Convert.ToString(i) + "吸收";
+                        MainWindow.mw.gridView_armyattributes_Columns[i].Header = "属性" + Convert.ToString(i + 1) + "吸收";
             }//window
             public ObservableCollection<attribute> mySelectedItems;
             public double[] dou = new double[doublenum];

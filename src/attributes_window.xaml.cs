@@ -190,29 +190,11 @@ namespace welnolor
 		public static double[,] limit = { { -1, 254 }, { -1, 254 }, { -1, 254 }, { -1, 254 }, { -1, 254 }, { -1, 254 } };
 
 		/// <summary>
-		/// Reads past the end give -1 and writes past it are ignored. The number boxes bind through
-		/// this indexer.
+		/// armyattributes_window's bound numbers, sized for the attribute table.
 		/// </summary>
-		public class dous
+		public class dous : armyattributes_window.dous
 		{
-			public double[] dou = new double[attributes.doublenum];
-
-			public double this[int index]
-			{
-				get
-				{
-					if (!(index < dou.Length))
-					{
-						return -1;
-					}
-					return dou[index];
-				}
-				set
-				{
-					if (index < dou.Length)
-						dou[index] = value;
-				}
-			}
+			public dous() { dou = new double[attributes.doublenum]; }
 		}
 
 		public class boos

@@ -10,54 +10,17 @@ namespace welnolor{
     /// </summary>
     public partial class characts_window : Window{
         /// <summary>
-        /// Reads past the end of the array give null and writes past it are ignored. The check
-        /// boxes bind through this indexer.
+        /// armyattributes_window's bound arrays, sized for the character table. The number boxes
+        /// and check boxes bind through their indexers.
         /// </summary>
-        public class boos{
-            public bool? this[int index]{
-                get{
-                    if (index >= boo.Length) return null;
-                    return boo[index];
-                }
-                set{
-                    if (index < boo.Length) boo[index] = value;
-                }
-            }
-            public bool?[] boo = new bool?[characts.boolnum];
+        public class boos : armyattributes_window.boos{
+            public boos() { boo = new bool?[characts.boolnum]; }
         }
-
-        /// <summary>
-        /// Reads past the end give -1 and writes past it are ignored. The number boxes bind through
-        /// this indexer.
-        /// </summary>
-        public class dous{
-            public double this[int index]{
-                get{
-                    if (index >= dou.Length) return -1;
-                    else return dou[index];
-                }
-                set{
-                    if (index < dou.Length) dou[index] = value;
-                }
-            }
-            public double[] dou = new double[characts.doublenum];
+        public class dous : armyattributes_window.dous{
+            public dous() { dou = new double[characts.doublenum]; }
         }
-
-        /// <summary>
-        /// Reads past the end give an empty string and writes past it are ignored.
-        /// </summary>
-        public class strs{
-            public string this[int index]{
-                get{
-                    if (index >= str.Length) return "";
-                    return str[index];
-                }
-                set{
-                    if (index < str.Length)
-                        str[index] = value;
-                }
-            }
-            public string[] str = new string[characts.stringnum];
+        public class strs : armyattributes_window.strs{
+            public strs() { str = new string[characts.stringnum]; }
         }
 
         /// <summary>

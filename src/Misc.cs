@@ -189,7 +189,7 @@ namespace welnolor
             {
                 get
                 {
-                    if (index > totalnum) return null;
+                    if (index >= totalnum) return null;
                     else if (learnedabilityset[index, 0] == 1)
                     {
                         // A flag shows as ○ when set and as × when false or null.

@@ -321,7 +321,7 @@ namespace welnolor
                 get
                 {
                     // Indexes 0..totalnum-1 map to abilityset rows.
-                    if (index > totalnum) return null;
+                    if (index >= totalnum) return null;
                     else if (abilityset[index, 0] == 1) //bool
                     {
                         // Both null and false display as "×".

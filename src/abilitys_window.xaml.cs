@@ -539,7 +539,7 @@ namespace welnolor
 
         /// <summary>
         /// KeyDown does not cover every way text can enter the box, so the text is filtered again
-        /// here. Only a '-' in first place and chars passing Char.IsNumber survive. A decimal point
+        /// here. Only a '-' in first place and the digits 0 to 9 survive. A decimal point
         /// is dropped, so these fields hold whole numbers.
         /// </summary>
         private void textBox_dou_TextChanged(object sender, TextChangedEventArgs e)
@@ -553,7 +553,7 @@ namespace welnolor
                 for (int i = 0; i < arrch.Length; i++)
                 {
                     if (arrch[i] == '-' && i == 0) { arr1[j] = arrch[i]; j++; }
-                    else if (Char.IsNumber(arrch[i])) { arr1[j] = arrch[i]; j++; }
+                    else if (arrch[i] >= '0' && arrch[i] <= '9') { arr1[j] = arrch[i]; j++; }
                 }
                 arrch = new char[j];
                 for (int i = 0; i < j; i++)

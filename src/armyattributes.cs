@@ -192,7 +192,7 @@ namespace welnolor
             {
                 get
                 {
-                    if (index > totalnum) return null;
+                    if (index >= totalnum) return null;
                     else if (armyattributeset[index, 0] == 1) //bool
                     {
                         if (boo[armyattributeset[index, 1]] == true)

@@ -208,7 +208,7 @@ namespace welnolor{
                         cr[j] = ch[i];
                         j++;
                     }
-                    else if (Char.IsNumber(ch[i])) {
+                    else if (ch[i] >= '0' && ch[i] <= '9') {
                         cr[j] = ch[i];
                         j++; ;
                     }

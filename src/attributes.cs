@@ -352,8 +352,8 @@ namespace welnolor
             {
                 get
                 {
-                    // An index above totalnum yields null.
-                    if (index > totalnum) return null;
+                    // An index of totalnum or above yields null.
+                    if (index >= totalnum) return null;
                     if (attributeset[index, 0] == 1)
                     {
                         if (boo[attributeset[index, 1]] == true) return "○"; else return "×";

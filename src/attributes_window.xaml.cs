@@ -80,7 +80,7 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (char.IsNumber(nums[i]))
+					else if (nums[i] >= '0' && nums[i] <= '9')
 					{
 						nums2[num] = nums[i];
 						num++;

@@ -329,7 +329,7 @@ namespace welnolor
                     // dropped. For example, "1-2a" becomes "12". This also covers pasted text,
                     // which never passes through KeyDown.
                     if ((str[i] == '-') && (i == 0)) { num[tali] = str[i]; tali++; continue; }
-                    else if(System.Char.IsNumber(str[i])) { num[tali] = str[i]; tali++; continue; }                  
+                    else if(str[i] >= '0' && str[i] <= '9') { num[tali] = str[i]; tali++; continue; }                  
                 }
                 char[] result = new char[tali];
                 for (int i = 0; i < tali; i++) { result[i] = num[i]; }

@@ -298,12 +298,12 @@ namespace welnolor
                             case 27: ans = -ans / 256; break;
                             case 28: ans = Convert.ToDouble(Convert.ToInt32(ans) & 3); break;
                             case 29: ans = ans / 8; break;
-                            // Maps 65..89 to 0..24 and 98..121 to 26..49. Anything below 65, above
+                            // Maps 65..89 to 0..24 and 97..121 to 25..49. Anything below 65, above
                             // 121 or in 90..96 shows as 50.
                             case 35:
                                 if (ans > 121 || ans < 65 || (ans < 97 && ans > 89)) ans = 50; else
                                 {
-                                    if (ans > 97) ans -= 7;
+                                    if (ans >= 97) ans -= 7;
                                     ans -= 65;
                                 }
                                 break;
@@ -530,7 +530,7 @@ namespace welnolor
                             case 35:
                                 if (ans > 121 || ans < 65 || (ans < 97 && ans > 89)) ans = 50; else
                                 {
-                                    if (ans > 97) ans -= 7;
+                                    if (ans >= 97) ans -= 7;
                                     ans -= 65;
                                 }
                                 break;

@@ -1197,11 +1197,11 @@ namespace welnolor {
                     // digits. Everything else is dropped, so "-1a2.3.4" becomes "-12.34".
                     if ((chars[a] == '-') && a == 0) {
                         charn[charnnum] = chars[a];    charnnum++;
-                    } else if (chars[a] == '.' && a != 0&& flag == false) {
+                    } else if (chars[a] == '.' && charnnum != 0&& flag == false) {
                         charn[charnnum] = chars[a];
                         flag = true;
                         charnnum++;
-                    } else if (Char.IsNumber(chars[a])) {
+                    } else if (chars[a] >= '0' && chars[a] <= '9') {
                         charn[charnnum] = chars[a];    charnnum++;
                     }
                 }
@@ -1211,9 +1211,9 @@ namespace welnolor {
                 }
                 chtxtflg = true;
                 textbox0.Text = new string(chars);
-                // An empty box or a lone '-' is left alone so typing can go on. Anything else is
-                // parsed and clamped to the skill's min and max from skillset.
-                if (textbox0.Text!="" && textbox0.Text != "-") {
+                // An empty box, a lone '-' or "-." is left alone so typing can go on. Anything
+                // else is parsed and clamped to the skill's min and max from skillset.
+                if (textbox0.Text!="" && textbox0.Text != "-" && textbox0.Text != "-.") {
                     int min = gridi.min;
                     int max = gridi.max;
                     if (Convert.ToDouble(textbox0.Text) > max) {
@@ -1290,11 +1290,11 @@ namespace welnolor {
                 for (int a = 0; a < chars.Length; a++) {
                     if ((chars[a] == '-') && a == 0) {
                         charn[charnnum] = chars[a];    charnnum++;
-                    } else if (chars[a] == '.' && a != 0 && flag == false) {
+                    } else if (chars[a] == '.' && charnnum != 0 && flag == false) {
                         charn[charnnum] = chars[a];
                         flag = true;
                         charnnum++;
-                    } else if (Char.IsNumber(chars[a])) {
+                    } else if (chars[a] >= '0' && chars[a] <= '9') {
                         charn[charnnum] = chars[a];    charnnum++;
                     }
                 }
@@ -1304,7 +1304,7 @@ namespace welnolor {
                 }
                 chtxtflg = true;
                 textbox0.Text = new string(chars);
-                if (textbox0.Text != "" && textbox0.Text != "-") {
+                if (textbox0.Text != "" && textbox0.Text != "-" && textbox0.Text != "-.") {
                     // For a box not in txtboxs the range stays 0 to 0. Position 0 (dou2) uses
                     // skillset2 of the selected skill, and position 1 (dou3) is fixed at 0–39.
                     // Example: 500 typed into dou2 for row 11 (-300 to 300) becomes 300.

@@ -63,10 +63,10 @@ private void button1_Click(object sender, RoutedEventArgs e)
             // just closes.
             if(tb1=="武将编辑")
             {
-                // Requires a field to be chosen, since SelectedItem is cast and read directly.
+                // With no field chosen n is -1, and the search closes below.
                 // Positions 0 and 1 mean the same column in every view, so only n above 1 is
                 // remapped. A tb3 matching no case leaves n as picked.
-                n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//条件
+                n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//条件
                 //根据条件修正序号
                 if(n>1 )
                 switch (tb3)
@@ -216,8 +216,8 @@ private void button1_Click(object sender, RoutedEventArgs e)
                         break;
                 }
                 s = textBox1.Text;//查询内容
-                // The early exit comes before SelectedItems.Clear, so empty search text or an
-                // empty list leaves the previous selection untouched.
+                // The early exit comes before SelectedItems.Clear, so no field, empty search text
+                // or an empty list leaves the previous selection untouched.
                 if (n == -1 || s=="" || List.HasItems == false) { Close(); return; }
                 List.SelectedItems.Clear();//条目有效再清除其他条目
                 int flag = 1;
@@ -251,7 +251,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
             }
             else if (tb1 == "物品编辑")
             {
-                n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                 s = textBox1.Text;//内容
                 if (n == -1 || s == "" || List.HasItems==false) { Close(); return; }
                 List.SelectedItems.Clear();
@@ -276,7 +276,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
             {
                 if (tb2 == "额外战法")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -298,7 +298,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "延时特技")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -319,7 +319,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "习得特技")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -340,7 +340,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "习得战法")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -360,7 +360,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "属性设置")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -381,7 +381,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "兵种属性")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -403,7 +403,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "城数影响")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();
@@ -424,7 +424,7 @@ private void button1_Click(object sender, RoutedEventArgs e)
                 }
                 else if (tb2 == "叠加设定")
                 {
-                    n = ((find_Window.gridviewitem)this.comboBox1.SelectedItem).num;//编号
+                    n = ((this.comboBox1.SelectedItem as find_Window.gridviewitem)?.num ?? -1);//编号
                     s = textBox1.Text;//内容
                     if (n == -1 || s == "" || List.HasItems == false) { Close(); return; }
                     List.SelectedItems.Clear();

@@ -516,7 +516,7 @@ namespace welnolor
                             case 27: x = -x / 256; break;
                             case 28: x = Convert.ToDouble(Convert.ToInt32(x) & 0x3); break;
                             case 29: x /= 8; break;
-                            // 65..89 maps to 0..24, and 98..121 maps to 26..49 after subtracting
+                            // 65..89 maps to 0..24, and 97..121 maps to 25..49 after subtracting
                             // 7. Values outside 65..121, or in 90..96, become 50.
                             case 35:
                                 if ((x > 121||x < 65)|| (x < 97 && x > 89))
@@ -525,7 +525,7 @@ namespace welnolor
                                 }
                                 else
                                 {
-                                    if (x > 97) x -=7;
+                                    if (x >= 97) x -=7;
                                     x -= 65;
                                 }
                                 break;
@@ -539,7 +539,7 @@ namespace welnolor
                             string[] s = new string[5];
                             if ((y & 0x4) != 0) s[0] = "|致伤无效|";
                             if ((y & 0x8) != 0) s[1] = "|捕缚无效|";
-                            if ((y & 0x30) != 0) s[2] = "|直接攻击体力" + Convert.ToString((y & 0x1E) >> 4) + "|";
+                            if ((y & 0x30) != 0) s[2] = "|直接攻击体力" + Convert.ToString((y & 0x30) >> 4) + "|";
                             if ((y & 0x40) != 0) s[3] = "|体力下降无效|";
                             if ((y & 0x80) != 0) s[4] = "|自动归阵（hasBUG）|";
                             return s[0] + s[1] + s[2] + s[3] + s[4];
@@ -577,7 +577,7 @@ namespace welnolor
                             string[] s = new string[5];
                             if (y != 0)
                             {
-                                if ((y & 0x1) != 0) s[1] = "|原战法|";
+                                if ((y & 0x1) != 0) s[0] = "|原战法|";
                                 if ((y & 0x2) != 0) s[1] = "|连锁1|";
                                 if ((y & 0x4) != 0) s[2] = "|连锁2|";
                                 if ((y & 0x8) != 0) s[3] = "|连锁3|";
@@ -587,15 +587,15 @@ namespace welnolor
                         }
                         if (itemskillname[i] == "普攻对己延时")
                         {
-                            // Each set bit looks up lastskillsname at the bit value plus a section
+                            // Each set bit looks up lastskillsname at the bit number plus a section
                             // offset: 0 here, then 8, 16, 24, 32 and 40 in the five sections
                             // below. An empty name falls back to the number, and zero returns "".
                             int y = Convert.ToInt32(x);
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 1;
-                                for (; xx != 0; xx <<= 1) if ((y & xx) != 0)
+                                int xx = 0;
+                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
                                     {
                                         if (MainWindow.mw.lastskillsname[xx] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx] + "|";
                                         else s[xx] = "|" + Convert.ToString(xx) + "|";
@@ -605,13 +605,13 @@ namespace welnolor
                         }
                         if (itemskillname[i] == "普攻对敌延时")
                         {
-                            // Offset 8: bit 0x2 reads lastskillsname[10].
+                            // Offset 8: bit 0x2 reads lastskillsname[9].
                             int y = Convert.ToInt32(x);
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 1;
-                                for (; xx != 0; xx <<= 1) if ((y & xx) != 0)
+                                int xx = 0;
+                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
                                     {
                                         if (MainWindow.mw.lastskillsname[xx+8] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+8] + "|";
                                         else s[xx] = "|" + Convert.ToString(xx+8) + "|";
@@ -625,8 +625,8 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 1;
-                                for (; xx != 0; xx <<= 1) if ((y & xx) != 0)
+                                int xx = 0;
+                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
                                     {
                                         if (MainWindow.mw.lastskillsname[xx+16] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+16] + "|";
                                         else s[xx] = "|" + Convert.ToString(xx+16) + "|";
@@ -640,8 +640,8 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 1;
-                                for (; xx != 0; xx <<= 1) if ((y & xx) != 0)
+                                int xx = 0;
+                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
                                     {
                                         if (MainWindow.mw.lastskillsname[xx+24] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+24] + "|";
                                         else s[xx] = "|" + Convert.ToString(xx+24) + "|";
@@ -655,8 +655,8 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 1;
-                                for (; xx != 0; xx <<= 1) if ((y & xx) != 0)
+                                int xx = 0;
+                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
                                     {
                                         if (MainWindow.mw.lastskillsname[xx+32] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+32] + "|";
                                         else s[xx] = "|" + Convert.ToString(xx+32) + "|";
@@ -670,8 +670,8 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 1;
-                                for (; xx != 0; xx <<= 1) if ((y & xx) != 0)
+                                int xx = 0;
+                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
                                     {
                                         if (MainWindow.mw.lastskillsname[xx+40] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+40] + "|";
                                         else s[xx] = "|" + Convert.ToString(xx+40) + "|";

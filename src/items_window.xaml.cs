@@ -288,7 +288,7 @@ namespace welnolor
             bool dotchecks = txb.Equals(dou11);
             for (int i = 0; i < ch.Length; i++)
             {
-                if ((ch[i] == '-' && i == 0) || (ch[i] == '.' && i != 0 && !dotchecks) || Char.IsNumber(ch[i]))
+                if ((ch[i] == '-' && i == 0) || (ch[i] == '.' && j != 0 && !dotchecks) || (ch[i] >= '0' && ch[i] <= '9'))
                 {
                     if (ch[i] == '.') dotchecks = true;
                     cr[j] = ch[i];
@@ -298,8 +298,8 @@ namespace welnolor
             // Setting Text raises TextChanged again, and the flag makes that nested call do nothing.
             chtxtflg = true;
             txb.Text = new string(cr, 0, j);
-            // "" and "-" cannot be converted yet, so they are left as typed.
-            if (txb.Text != "" && txb.Text != "-")
+            // "", "-" and "-." cannot be converted yet, so they are left as typed.
+            if (txb.Text != "" && txb.Text != "-" && txb.Text != "-.")
             {
                 if (Convert.ToDouble(txb.Text) > roof)
                     txb.Text = Convert.ToString(roof);

@@ -649,13 +649,13 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && i != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !flg)
 					{
 						nums2[num] = nums[i];
 						flg = true;
 						num++;
 					}
-					else if (char.IsNumber(nums[i]))
+					else if (nums[i] >= '0' && nums[i] <= '9')
 					{
 						nums2[num] = nums[i];
 						num++;
@@ -668,7 +668,7 @@ namespace welnolor
 				}
 				chtxtflg = true;
 				txt.Text = new string(nums);
-				if (txt.Text != "" && txt.Text != "-")
+				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
 					int min = fy.min;
 					int max = fy.max;
@@ -706,13 +706,13 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && i != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !flg)
 					{
 						nums2[num] = nums[i];
 						flg = true;
 						num++;
 					}
-					else if (char.IsNumber(nums[i]))
+					else if (nums[i] >= '0' && nums[i] <= '9')
 					{
 						nums2[num] = nums[i];
 						num++;
@@ -725,7 +725,7 @@ namespace welnolor
 				}
 				chtxtflg = true;
 				txt.Text = new string(nums);
-				if (txt.Text != "" && txt.Text != "-")
+				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
 					int min = fy.min;
 					int max = fy.max;
@@ -762,13 +762,13 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && i != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !flg)
 					{
 						nums2[num] = nums[i];
 						flg = true;
 						num++;
 					}
-					else if (char.IsNumber(nums[i]))
+					else if (nums[i] >= '0' && nums[i] <= '9')
 					{
 						nums2[num] = nums[i];
 						num++;
@@ -781,7 +781,7 @@ namespace welnolor
 				}
 				chtxtflg = true;
 				txt.Text = new string(nums);
-				if (txt.Text != "" && txt.Text != "-")
+				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
 					int min = fy.min;
 					int max = fy.max;
@@ -949,13 +949,13 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && i != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !flg)
 					{
 						nums2[num] = nums[i];
 						flg = true;
 						num++;
 					}
-					else if (char.IsNumber(nums[i]))
+					else if (nums[i] >= '0' && nums[i] <= '9')
 					{
 						nums2[num] = nums[i];
 						num++;
@@ -969,7 +969,7 @@ namespace welnolor
 				chtxtflg = true;
 				txt.Text = new string(nums);
 
-				if (txt.Text != "" && txt.Text != "-")
+				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
 					int min = 0;
 					int max = 0;

@@ -291,14 +291,14 @@ namespace welnolor
                         x++;
                         continue;
                     }
-                    if (text_old[a] == '.' && a != 0 && flg == false)
+                    if (text_old[a] == '.' && x != 0 && flg == false)
                     {
                         text_new[x] = text_old[a];
                         flg = true;
                         x++;
                         continue;
                     }
-                    if (char.IsNumber(text_old[a]))
+                    if (text_old[a] >= '0' && text_old[a] <= '9')
                     {
                         text_new[x] = text_old[a];
                         x++;

@@ -360,7 +360,7 @@ namespace welnolor
                     }
                     else
                     {
-                         if (per > 'a') per-=7;
+                         if (per >= 'a') per-=7;
                          per -= 'A';
                     }
                     break;

@@ -924,14 +924,14 @@ namespace welnolor
                         indexing++;
                     }
                     else
-                        if (getchar[i] == '.' && i != 0 && dotchecks == false)
+                        if (getchar[i] == '.' && indexing != 0 && dotchecks == false)
                         {
                             repchar[indexing] = getchar[i];
                             dotchecks = true;
                             indexing++;
                         }
                         else
-                            if (Char.IsNumber(getchar[i]))
+                            if (getchar[i] >= '0' && getchar[i] <= '9')
                             {
                                 repchar[indexing] = getchar[i];
                                 indexing++;
@@ -946,10 +946,10 @@ namespace welnolor
                 // nothing. The string handler uses the same flag.
                 chtxtflg = true;
                 tempbox.Text = new string(getchar);
-                // "" and "-" are left as they are because they cannot be converted to a number
+                // "", "-" and "-." are left as they are because they cannot be converted to a number
                 // yet. Otherwise a value over the maximum becomes the maximum, so "5000" becomes
                 // "4095" for rows with ±4095.
-                if (tempbox.Text != "" && tempbox.Text != "-")
+                if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
                     int tempin = tempskill.min, templa = tempskill.max;
                     if (Convert.ToDouble(tempbox.Text) > templa)
@@ -987,14 +987,14 @@ namespace welnolor
                         indexing++;
                     }
                     else
-                        if (getchar[i] == '.' && i != 0 && dotchecks == false)
+                        if (getchar[i] == '.' && indexing != 0 && dotchecks == false)
                         {
                             repchar[indexing] = getchar[i];
                             dotchecks = true;
                             indexing++;
                         }
                         else
-                            if (Char.IsNumber(getchar[i]))
+                            if (getchar[i] >= '0' && getchar[i] <= '9')
                             {
                                 repchar[indexing] = getchar[i];
                                 indexing++;
@@ -1007,7 +1007,7 @@ namespace welnolor
                 }
                 chtxtflg = true;
                 tempbox.Text = new string(getchar);
-                if (tempbox.Text != "" && tempbox.Text != "-")
+                if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
                     int tempin = tempskill.min, templa = tempskill.max;
                     if (Convert.ToDouble(tempbox.Text) > templa)
@@ -1045,14 +1045,14 @@ namespace welnolor
                         indexing++;
                     }
                     else
-                        if (getchar[i] == '.' && i != 0 && dotchecks == false)
+                        if (getchar[i] == '.' && indexing != 0 && dotchecks == false)
                         {
                             repchar[indexing] = getchar[i];
                             dotchecks = true;
                             indexing++;
                         }
                         else
-                            if (Char.IsNumber(getchar[i]))
+                            if (getchar[i] >= '0' && getchar[i] <= '9')
                             {
                                 repchar[indexing] = getchar[i];
                                 indexing++;
@@ -1065,7 +1065,7 @@ namespace welnolor
                 }
                 chtxtflg = true;
                 tempbox.Text = new string(getchar);
-                if (tempbox.Text != "" && tempbox.Text != "-")
+                if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
                     int tempin = tempskill.min, templa = tempskill.max;
                     if (Convert.ToDouble(tempbox.Text) > templa)
@@ -1103,14 +1103,14 @@ namespace welnolor
                         indexing++;
                     }
                     else
-                        if (getchar[i] == '.' && i != 0 && dotchecks == false)
+                        if (getchar[i] == '.' && indexing != 0 && dotchecks == false)
                         {
                             repchar[indexing] = getchar[i];
                             dotchecks = true;
                             indexing++;
                         }
                         else
-                            if (Char.IsNumber(getchar[i]))
+                            if (getchar[i] >= '0' && getchar[i] <= '9')
                             {
                                 repchar[indexing] = getchar[i];
                                 indexing++;
@@ -1123,7 +1123,7 @@ namespace welnolor
                 }
                 chtxtflg = true;
                 tempbox.Text = new string(getchar);
-                if (tempbox.Text != "" && tempbox.Text != "-")
+                if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
                     int tempin = tempskill.min, templa = tempskill.max;
                     if (Convert.ToDouble(tempbox.Text) > templa)

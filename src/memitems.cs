@@ -123,7 +123,7 @@ namespace welnolor
             {
                 get
                 {
-                    if (index > totalnum) return null;
+                    if (index >= totalnum) return null;
                     if (memitemset[index, 0] == 1)
                     {
                         if (boo[memitemset[index, 1]] == true) return "○"; else return "×";

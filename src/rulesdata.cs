@@ -718,7 +718,6 @@ namespace welnolor
                 {
                     if (byarr[min] == 0)
                         break;
-                    min++;
                 }
                 byte[] byarr2 = new byte[min];
                 for (int i = 0; i < min; i++)
@@ -763,7 +762,6 @@ namespace welnolor
                 {
                     if (byarr[min] == 0)
                         break;
-                    min++;
                 }
                 byte[] byarr2 = new byte[min];
                 for (int i = 0; i < min; i++)
@@ -963,7 +961,7 @@ namespace welnolor
                         else
                         {
                             num1 = Convert.ToDouble(data);
-                            if (num1 > 97)
+                            if (num1 >= 97)
                                 num1 -= 7;
                             num1 -= 65;
                             way = 0;
@@ -1002,11 +1000,9 @@ namespace welnolor
             openFileDialog1.DefaultExt = "dc";
             if (openFileDialog1.ShowDialog() == true)
             {
-                fileName = openFileDialog1.FileName;
-
-                if (File.Exists(fileName))
+                if (File.Exists(openFileDialog1.FileName))
                 {
-                    using (FileStream fs = File.OpenRead(fileName))
+                    using (FileStream fs = File.OpenRead(openFileDialog1.FileName))
                     {
                         if (fs.Length != rllength)
                         {
@@ -1042,6 +1038,7 @@ namespace welnolor
                         rlflag = 1;
                         rlflagn = 1;
                         rmflag = 0;
+                        fileName = openFileDialog1.FileName;
                     }
 
                     MainWindow.mw.textBlock.Text = "打开配置文件成功！";
@@ -1508,7 +1505,6 @@ namespace welnolor
                 {
                     if (byarr[min] == 0)
                         break;
-                    min++;
                 }
                 byte[] byarr2 = new byte[min];
                 for (int i = 0; i < min; i++)
@@ -1555,7 +1551,6 @@ namespace welnolor
                 {
                     if (byarr[min] == 0)
                         break;
-                    min++;
                 }
                 byte[] byarr2 = new byte[min];
                 for (int i = 0; i < min; i++)
@@ -1771,7 +1766,7 @@ namespace welnolor
                         else
                         {
                             num1 = Convert.ToDouble(data);
-                            if (num1 > 97)
+                            if (num1 >= 97)
                                 num1 -= 7;
                             num1 -= 65;
                             way = 0;

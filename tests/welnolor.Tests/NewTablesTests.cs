@@ -48,6 +48,7 @@ namespace welnolor.Tests
             Assert.Equal("羽", m.str[0]);
             Assert.Equal("関", m.str[1]);
             Assert.Equal(new double[] { 95, 97, 75, 62 }, new[] { m.dou[0], m.dou[1], m.dou[2], m.dou[3] });
+            Assert.Null(new memitems.memitem(7, r)[memitems.totalnum]);
         }
 
         [Fact]

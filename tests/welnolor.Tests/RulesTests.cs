@@ -56,12 +56,18 @@ namespace welnolor.Tests
         [InlineData(27, 9, -9, 9)]
         [InlineData(29, 0.625, 5, 0.625)]
         [InlineData(30, 42, 42, 42)]
+        [InlineData(35, 25, 97, 25)]
         public void ScalingStoresTheIntegerAndReadsTheValueBack(int method, double value, int stored, double back)
         {
             rulesdata r = Image();
             r.writedata(At, 0, 0xFFFF, -32768, 32767, method, value, false, "");
             Assert.Equal(stored, System.BitConverter.ToInt16(r.rules_data, At));
             Assert.Equal(back, Num(r, 0, 0xFFFF, -32768, method), 10);
+            // The game's memory is decoded the same way.
+            r.name_data = r.rules_data;
+            double d; bool? b; string s; int way;
+            r.memreaddata(At, 0, 0xFFFF, -32768, 0, method, out d, out b, out s, out way);
+            Assert.Equal(back, d, 10);
         }
 
         [Fact]

@@ -12,8 +12,8 @@ namespace welnolor
     {
         /// <summary>
         /// One row per field, in the same order as learnedabilitysname and learnedabilityset. Each
-        /// row holds the blockset index, the byte offset within the record, then the b, c, shift,
-        /// size and comp values passed to readdata and writedata. Column 6 is not read here.
+        /// row holds the blockset index, the byte offset within the record, then the bit shift, mask,
+        /// min, max and method passed to readdata and writedata. Column 6 is not read here.
         /// </summary>
         public static int[,] learnedabilitysset = new int[,]
         {
@@ -259,24 +259,19 @@ namespace welnolor
             /// </summary>
             public void getdata(rulesdata _rulesdata)
             {
-                int adr, b, c, shift, size, comp;
+                int address;
 
                 for (int i = 0; i < totalnum; i++)
                 {
                     // Byte address = field offset + block base + block stride * record number.
                     // Every row uses block 14 (base 0x19b450, stride 8), so the chain rate of
                     // record 3 is at 0x19b450 + 0x18 + 0x02 = 0x19b46a.
-                    adr = learnedabilitysset[i, 1] + blockset[learnedabilitysset[i, 0], 0] + blockset[learnedabilitysset[i, 0], 1] * num;
-                    b = learnedabilitysset[i, 2];
-                    c = learnedabilitysset[i, 3];
-                    shift = learnedabilitysset[i, 4];
-                    size = learnedabilitysset[i, 5];
-                    comp = learnedabilitysset[i, 7];
+                    address = learnedabilitysset[i, 1] + blockset[learnedabilitysset[i, 0], 0] + blockset[learnedabilitysset[i, 0], 1] * num;
                     double doubles;
                     bool? bools;
                     string strings;
                     int types;
-                    _rulesdata.readdata(adr, b, c, shift, size, comp, out doubles, out bools, out strings, out types);
+                    _rulesdata.readdata(address, learnedabilitysset[i, 2], learnedabilitysset[i, 3], learnedabilitysset[i, 4], learnedabilitysset[i, 5], learnedabilitysset[i, 7], out doubles, out bools, out strings, out types);
 
                     // The slot comes from learnedabilityset, so the type readdata reports must
                     // match that row's kind.
@@ -291,7 +286,7 @@ namespace welnolor
 
             public void setdata(rulesdata _rulesdata)
             {
-                int adr, b, c, shift, size, comp;
+                int address;
                 for (int i = 0; i < totalnum; i++)
                 {
                     // Outputs that a row does not use stay at these defaults, since writedata
@@ -299,12 +294,7 @@ namespace welnolor
                     double writedouble = 0;
                     bool? writebool = false;
                     string writestring = "";
-                    adr = learnedabilitysset[i, 1] + blockset[learnedabilitysset[i, 0], 0] + blockset[learnedabilitysset[i, 0], 1] * num;
-                    b = learnedabilitysset[i, 2];
-                    c = learnedabilitysset[i, 3];
-                    shift = learnedabilitysset[i, 4];
-                    size = learnedabilitysset[i, 5];
-                    comp = learnedabilitysset[i, 7];
+                    address = learnedabilitysset[i, 1] + blockset[learnedabilitysset[i, 0], 0] + blockset[learnedabilitysset[i, 0], 1] * num;
 
                     // A kind above 2 ends the loop, so no later row is written either.
                     if (learnedabilityset[i, 0] > 2) return;
@@ -315,7 +305,7 @@ namespace welnolor
                         case 2: writestring = str[learnedabilityset[i, 1]]; break;
                     }
 
-                    _rulesdata.writedata(adr, b, c, shift, size, comp, writedouble, writebool, writestring);
+                    _rulesdata.writedata(address, learnedabilitysset[i, 2], learnedabilitysset[i, 3], learnedabilitysset[i, 4], learnedabilitysset[i, 5], learnedabilitysset[i, 7], writedouble, writebool, writestring);
                 }
             }
         }

@@ -11,8 +11,8 @@ namespace welnolor
     {
         /// <summary>
         /// Each row describes one field. Column 0 picks a row of blockset, column 1 is the byte
-        /// offset inside the record, and columns 2–5 and 7 go to readdata/writedata as size, blank,
-        /// low, high and maxnum. Row i must match abilitysname[i] and abilityset[i], and there must
+        /// offset inside the record, and columns 2–5 and 7 go to readdata/writedata as bit shift,
+        /// mask, min, max and method. Row i must match abilitysname[i] and abilityset[i], and there must
         /// be totalnum rows.
         /// </summary>
         public static int[,] abilitysset = {
@@ -390,20 +390,15 @@ namespace welnolor
                 {
                     // Absolute position = offset within record + block base + block stride *
                     // record number.
-                    int postion = abilitysset[i, 1] + blockset[abilitysset[i, 0], 0] + blockset[abilitysset[i, 0], 1] * num;
-                    int size = abilitysset[i, 2];
-                    int blank = abilitysset[i, 3];
-                    int low = abilitysset[i, 4];
-                    int high = abilitysset[i, 5];
-                    int maxnum = abilitysset[i, 7];
+                    int address = abilitysset[i, 1] + blockset[abilitysset[i, 0], 0] + blockset[abilitysset[i, 0], 1] * num;
                     double dous;
                     bool? boos;
                     string strs;
-                    int sortee;
-                    _rulesdata.readdata(postion, size, blank, low, high, maxnum, out dous, out boos, out strs, out sortee);
+                    int type;
+                    _rulesdata.readdata(address, abilitysset[i, 2], abilitysset[i, 3], abilitysset[i, 4], abilitysset[i, 5], abilitysset[i, 7], out dous, out boos, out strs, out type);
                     // readdata reports which output it filled. setdata picks the array from
                     // abilityset instead, so the two must agree for each row.
-                    switch (sortee)
+                    switch (type)
                     {
                         case 0: dou[abilityset[i, 1]] = dous; break;
                         case 1: boo[abilityset[i, 1]] = boos; break;
@@ -418,12 +413,7 @@ namespace welnolor
                     // Only the output matching the row's kind is taken from this record; the
                     // others keep these defaults.
                     double dous = 0; bool? boos = false; string strs = "";
-                    int postion = abilitysset[i, 1] + blockset[abilitysset[i, 0], 0] + blockset[abilitysset[i, 0], 1] * num;
-                    int size = abilitysset[i, 2];
-                    int blank = abilitysset[i, 3];
-                    int low = abilitysset[i, 4];
-                    int high = abilitysset[i, 5];
-                    int maxnum = abilitysset[i, 7];
+                    int address = abilitysset[i, 1] + blockset[abilitysset[i, 0], 0] + blockset[abilitysset[i, 0], 1] * num;
                     if (abilityset[i, 0] > 2) return;
                     switch (abilityset[i, 0])
                     {
@@ -431,7 +421,7 @@ namespace welnolor
                         case 1: boos = boo[abilityset[i, 1]]; break;
                         case 2: strs = str[abilityset[i, 1]]; break;
                     }
-                    _rulesdata.writedata(postion, size, blank, low, high, maxnum, dous, boos, strs);
+                    _rulesdata.writedata(address, abilitysset[i, 2], abilitysset[i, 3], abilitysset[i, 4], abilitysset[i, 5], abilitysset[i, 7], dous, boos, strs);
                 }
             }
         }

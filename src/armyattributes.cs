@@ -252,18 +252,13 @@ namespace welnolor
                 {
                     // The position is computed the same way as in abilitys: offset + block base +
                     // stride * num.
-                    int postion = armyattributesset[i, 1] + blockset[armyattributesset[i, 0], 0] + blockset[armyattributesset[i, 0], 1] * num;
-                    int size = armyattributesset[i, 2];
-                    int blank = armyattributesset[i, 3];
-                    int low = armyattributesset[i, 4];
-                    int high = armyattributesset[i, 5];
-                    int maxnum = armyattributesset[i, 7];
+                    int address = armyattributesset[i, 1] + blockset[armyattributesset[i, 0], 0] + blockset[armyattributesset[i, 0], 1] * num;
                     double dous;
                     bool? boos;
                     string strs;
-                    int sortee;
-                    _rulesdata.readdata(postion, size, blank, low, high, maxnum, out dous, out boos, out strs, out sortee);
-                    switch (sortee)
+                    int type;
+                    _rulesdata.readdata(address, armyattributesset[i, 2], armyattributesset[i, 3], armyattributesset[i, 4], armyattributesset[i, 5], armyattributesset[i, 7], out dous, out boos, out strs, out type);
+                    switch (type)
                     {
                         case 0: dou[armyattributeset[i, 1]] = dous; break;
                         case 1: boo[armyattributeset[i, 1]] = boos; break;
@@ -277,12 +272,7 @@ namespace welnolor
                 {
                     // Only dous is filled from this record, because every row is numeric.
                     double dous = 0; bool? boos = false; string strs = "";
-                    int postion = armyattributesset[i, 1] + blockset[armyattributesset[i, 0], 0] + blockset[armyattributesset[i, 0], 1] * num;
-                    int size = armyattributesset[i, 2];
-                    int blank = armyattributesset[i, 3];
-                    int low = armyattributesset[i, 4];
-                    int high = armyattributesset[i, 5];
-                    int maxnum = armyattributesset[i, 7];
+                    int address = armyattributesset[i, 1] + blockset[armyattributesset[i, 0], 0] + blockset[armyattributesset[i, 0], 1] * num;
                     if (armyattributeset[i, 0] > 2) return;
                     switch (armyattributeset[i, 0])
                     {
@@ -290,7 +280,7 @@ namespace welnolor
                         case 1: boos = boo[armyattributeset[i, 1]]; break;
                         case 2: strs = str[armyattributeset[i, 1]]; break;
                     }
-                    _rulesdata.writedata(postion, size, blank, low, high, maxnum, dous, boos, strs);
+                    _rulesdata.writedata(address, armyattributesset[i, 2], armyattributesset[i, 3], armyattributesset[i, 4], armyattributesset[i, 5], armyattributesset[i, 7], dous, boos, strs);
                 }
             }
 

@@ -11,8 +11,8 @@ namespace welnolor
     public class attributes
     {
         /// <summary>
-        /// Columns as in memitemsset: [block row, offset, datatype, digit, bdigit, bdigit1, unused,
-        /// decimaldigit]. Every row uses block 15 with offsets 0 to 5, so the six fields sit next
+        /// Columns as in memitemsset: [block row, offset, bit shift, mask, min, max, unused,
+        /// method]. Every row uses block 15 with offsets 0 to 5, so the six fields sit next
         /// to each other in one 16-wide record. Example: num 3, row 2 gives 2 + 1654400 + 16 * 3 =
         /// 1654450.
         /// </summary>
@@ -372,17 +372,12 @@ namespace welnolor
                 {
                     // Field address = offset + base + stride * num. Reads go through readdata,
                     // while memitem uses memreaddata.
-                    int block = attributesset[i, 1] + blockset[attributesset[i, 0], 0] + blockset[attributesset[i, 0], 1] * num;
-                    int datatype = attributesset[i, 2];
-                    int digit = attributesset[i, 3];
-                    int bdigit = attributesset[i, 4];
-                    int bdigit1 = attributesset[i, 5];
-                    int decimaldigit = attributesset[i, 7];
+                    int address = attributesset[i, 1] + blockset[attributesset[i, 0], 0] + blockset[attributesset[i, 0], 1] * num;
                     double d;
                     bool? b;
                     string s;
                     int type;
-                    _rulesdata.readdata(block, datatype, digit, bdigit, bdigit1, decimaldigit, out d, out b, out s, out type);
+                    _rulesdata.readdata(address, attributesset[i, 2], attributesset[i, 3], attributesset[i, 4], attributesset[i, 5], attributesset[i, 7], out d, out b, out s, out type);
                     // The reported type picks the array, as in memitem. An unknown type leaves the
                     // slot unchanged.
                     switch (type)
@@ -407,12 +402,7 @@ namespace welnolor
                     double d = 0;
                     bool? b = false;
                     string s = "";
-                    int block = attributesset[i, 1] + blockset[attributesset[i, 0], 0] + blockset[attributesset[i, 0], 1] * num;
-                    int datatype = attributesset[i, 2];
-                    int digit = attributesset[i, 3];
-                    int bdigit = attributesset[i, 4];
-                    int bdigit1 = attributesset[i, 5];
-                    int decimaldigit = attributesset[i, 7];
+                    int address = attributesset[i, 1] + blockset[attributesset[i, 0], 0] + blockset[attributesset[i, 0], 1] * num;
                     // A kind above 2 stops the loop and skips the remaining fields. Values of the
                     // other kinds are sent as 0, false and "".
                     if (attributeset[i, 0] > 2) return;
@@ -428,7 +418,7 @@ namespace welnolor
                             s = str[attributeset[i, 1]];
                             break;
                     }
-                    _rulesdata.writedata(block, datatype, digit, bdigit, bdigit1, decimaldigit, d, b, s);
+                    _rulesdata.writedata(address, attributesset[i, 2], attributesset[i, 3], attributesset[i, 4], attributesset[i, 5], attributesset[i, 7], d, b, s);
                 }
             }
         }

@@ -126,27 +126,17 @@ namespace welnolor
     public void getdata(rulesdata _rulesdata)
     {
         int address;
-        int read;
-        int n;
-        int datamin;
-        int datamax;
-        int seqnum;
         for (int i = 0; i < totalnum; i++)
         {
             // Address is row offset + block base + block stride * num. Row 4 gives 16 + 0x147D80 =
             // 0x147D90. Both strides are 0, so num does not move any address yet.
             address = capsset[i, 1] + blockset[capsset[i, 0], 0] + blockset[capsset[i, 0], 1] * this.num;
-            read = capsset[i, 2];
-            n = capsset[i, 3];
-            datamin = capsset[i, 4];
-            datamax = capsset[i, 5];
-            seqnum = capsset[i, 7];
 
             double _dou;
             bool? _boo;
             string _str;
             int _chk;
-            _rulesdata.readdata(address, read, n, datamin, datamax, seqnum, out _dou, out _boo, out _str, out _chk);
+            _rulesdata.readdata(address, capsset[i, 2], capsset[i, 3], capsset[i, 4], capsset[i, 5], capsset[i, 7], out _dou, out _boo, out _str, out _chk);
             // _chk picks which out value is kept; any other value leaves the cache unchanged.
             switch (_chk)
             {
@@ -171,22 +161,12 @@ namespace welnolor
     public void setdata(rulesdata _rulesdata)
     {
         int address;
-        int write;
-        int n;
-        int datamin;
-        int datamax;
-        int seqnum;
         for (int i = 0; i < totalnum; i++)
         {
             double _dou = 0;
             bool? _boo = false;
             string _str = "";
             address = capsset[i, 1] + blockset[capsset[i, 0], 0] + blockset[capsset[i, 0], 1] * this.num;
-            write = capsset[i, 2];
-            n = capsset[i, 3];
-            datamin = capsset[i, 4];
-            datamax = capsset[i, 5];
-            seqnum = capsset[i, 7];
             if (capset[i, 0] > 2) return;
             switch (capset[i, 0])
             {
@@ -201,7 +181,7 @@ namespace welnolor
                     break;
                 default: break;
             }
-            _rulesdata.writedata(address, write, n, datamin, datamax, seqnum, _dou, _boo, _str);
+            _rulesdata.writedata(address, capsset[i, 2], capsset[i, 3], capsset[i, 4], capsset[i, 5], capsset[i, 7], _dou, _boo, _str);
         }
     }
 }
@@ -229,7 +209,7 @@ public static int[,] blockset = {
 { 0x147D80, 0 },{ 0x147FF0, 0 } };
 
 /// <summary>
-/// Columns used here are block, offset, column 2 as read/write, n, min, max, and seqnum in column
+/// Columns used here are block, offset, bit shift, mask, min, max, and the method in column
 /// 7.
 /// </summary>
 public static int[,] capsset = { //量值组 覆盖数  量值计算常数       //seq_num 是序列号

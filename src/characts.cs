@@ -203,7 +203,7 @@ namespace welnolor
                 }
             }
             /// <summary>
-            /// Reads every column into the slot that readdata reports through qq. The address
+            /// Reads every column into the slot that readdata reports through type. The address
             /// formula must stay identical to setdata's.
             /// </summary>
             public void getdata(rulesdata _rulesdata)
@@ -212,16 +212,16 @@ namespace welnolor
                 {
                     // Section 2 byte 5 of character 3: 5 + 0x6400 + 0x300 * 3 = 0x6D05.
                     int address = charactsset[i, 1] + items.blockset[charactsset[i, 0], 0] + items.blockset[charactsset[i, 0], 1] * num;
-                    double xx;
-                    bool? yy;
-                    string zz;
-                    int qq;
-                    _rulesdata.readdata(address, charactsset[i, 2], charactsset[i, 3], charactsset[i, 4], charactsset[i, 5], charactsset[i, 7], out xx, out yy, out zz, out qq);
-                    switch (qq)
+                    double d;
+                    bool? b;
+                    string s;
+                    int type;
+                    _rulesdata.readdata(address, charactsset[i, 2], charactsset[i, 3], charactsset[i, 4], charactsset[i, 5], charactsset[i, 7], out d, out b, out s, out type);
+                    switch (type)
                     {
-                        case 0: dou[charactset[i, 1]] = xx; break;
-                        case 1: boo[charactset[i, 1]] = yy; break;
-                        case 2: str[charactset[i, 1]] = zz; break;
+                        case 0: dou[charactset[i, 1]] = d; break;
+                        case 1: boo[charactset[i, 1]] = b; break;
+                        case 2: str[charactset[i, 1]] = s; break;
                         default: break;
                     }
                 }
@@ -233,18 +233,18 @@ namespace welnolor
             {
                 for (int i = 0; i < totalnum; i++)
                 {
-                    double xx = 0;
-                    bool? yy = false;
-                    string zz = "";
+                    double d = 0;
+                    bool? b = false;
+                    string s = "";
                     int address = charactsset[i, 1] + items.blockset[charactsset[i, 0], 0] + items.blockset[charactsset[i, 0], 1] * num;
                     switch (charactset[i, 0])
                     {
-                        case 0: xx = dou[charactset[i, 1]]; break;
-                        case 1: yy = boo[charactset[i, 1]]; break;
-                        case 2: zz = str[charactset[i, 1]]; break;
+                        case 0: d = dou[charactset[i, 1]]; break;
+                        case 1: b = boo[charactset[i, 1]]; break;
+                        case 2: s = str[charactset[i, 1]]; break;
                         default: break;
                     }
-                    _rulesdata.writedata(address, charactsset[i, 2], charactsset[i, 3], charactsset[i, 4], charactsset[i, 5], charactsset[i, 7], xx, yy, zz);
+                    _rulesdata.writedata(address, charactsset[i, 2], charactsset[i, 3], charactsset[i, 4], charactsset[i, 5], charactsset[i, 7], d, b, s);
                 }
             }
         }

@@ -549,16 +549,11 @@ namespace welnolor
                     // The byte position is the field offset plus the block's base plus the block
                     // stride times this entry's number. Block 17 has base 1683560 and stride 8, so
                     // entry 3's field at offset 4 sits at 1683560 + 24 + 4 = 1683588.
-                    int posi = citysnums.citysnumsset[i, 1] + citysnums.blockset[citysnums.citysnumsset[i, 0], 0] + citysnums.blockset[citysnums.citysnumsset[i, 0], 1] * num;
-                    int bitnum = citysnums.citysnumsset[i, 2];
-                    int cbnum = citysnums.citysnumsset[i, 3];
-                    int maxnum = citysnums.citysnumsset[i, 4];
-                    int ubnum = citysnums.citysnumsset[i, 5];
-                    int citynum = citysnums.citysnumsset[i, 7];
+                    int address = citysnums.citysnumsset[i, 1] + citysnums.blockset[citysnums.citysnumsset[i, 0], 0] + citysnums.blockset[citysnums.citysnumsset[i, 0], 1] * num;
                     double td;
                     bool? tb; string ts;
                     int typee;
-                    _rulesdata.readdata(posi, bitnum, cbnum, maxnum, ubnum, citynum, out td, out tb, out ts, out typee);
+                    _rulesdata.readdata(address, citysnums.citysnumsset[i, 2], citysnums.citysnumsset[i, 3], citysnums.citysnumsset[i, 4], citysnums.citysnumsset[i, 5], citysnums.citysnumsset[i, 7], out td, out tb, out ts, out typee);
                     // readdata reports which kind it produced, but the slot still comes from
                     // citysnumset, so the two must agree for each field.
                     switch (typee)
@@ -577,12 +572,7 @@ namespace welnolor
                     double td = 0.0;
                     bool? tb = false;
                     string ts = "";
-                    int posi = citysnums.citysnumsset[i, 1] + citysnums.blockset[citysnums.citysnumsset[i, 0], 0] + citysnums.blockset[citysnums.citysnumsset[i, 0], 1] * num;
-                    int bitnum = citysnums.citysnumsset[i, 2];
-                    int cbnum = citysnums.citysnumsset[i, 3];
-                    int maxnum = citysnums.citysnumsset[i, 4];
-                    int ubnum = citysnums.citysnumsset[i, 5];
-                    int citynum = citysnums.citysnumsset[i, 7];
+                    int address = citysnums.citysnumsset[i, 1] + citysnums.blockset[citysnums.citysnumsset[i, 0], 0] + citysnums.blockset[citysnums.citysnumsset[i, 0], 1] * num;
                     // A kind above 2 stops writing all remaining fields, not just this one.
                     if (citysnums.citysnumset[i, 0] > 2) return;
                     switch (citysnums.citysnumset[i, 0])
@@ -591,7 +581,7 @@ namespace welnolor
                         case 1: tb = boo[citysnums.citysnumset[i, 1]]; break;
                         case 2: ts = str[citysnums.citysnumset[i, 1]]; break;
                     }
-                    _rulesdata.writedata(posi, bitnum, cbnum, maxnum, ubnum, citynum, td, tb, ts);
+                    _rulesdata.writedata(address, citysnums.citysnumsset[i, 2], citysnums.citysnumsset[i, 3], citysnums.citysnumsset[i, 4], citysnums.citysnumsset[i, 5], citysnums.citysnumsset[i, 7], td, tb, ts);
                 }
             }
             public citysnum(int nums, rulesdata _rulesdatas)

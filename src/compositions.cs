@@ -209,12 +209,7 @@ namespace welnolor
             {
                 //获取
                 int _pos;
-                int _offse;
-                int _length;
-                int _block2;
-                int _pos2;
-                int _length2;
-                int _totall;
+                int _type;
 
                 // Each entry's position is its base offset plus blockset row base plus row stride
                 // times num. For example, entry 1 uses row 18 {1653888, 4}, so for num 2 it reads
@@ -223,24 +218,15 @@ namespace welnolor
                 {
                     //类型总偏移
                     _pos = compositionsset[i,1] + blockset[compositionsset[i, 0],0] + blockset[compositionsset[i, 0],1]*(this.num);
-                    //偏移量
-                    _offse = compositionsset[i, 2];
-                    //长度
-                    _length = compositionsset[i, 3];
-                    _block2 = compositionsset[i, 4];
-                    //写入到合成的偏移量
-                    _pos2 = compositionsset[i, 5];
-                    //写入到合成的长度
-                    _length2 = compositionsset[i, 7];
 
                     double _dou;
                     bool? _bool;
                     string _str;
 
-                    _rulesdata.readdata(_pos, _offse, _length, _block2, _pos2, _length2, out _dou, out _bool, out _str, out _totall);
+                    _rulesdata.readdata(_pos, compositionsset[i, 2], compositionsset[i, 3], compositionsset[i, 4], compositionsset[i, 5], compositionsset[i, 7], out _dou, out _bool, out _str, out _type);
                     // The type reported by readdata picks the array. Any other value leaves the
                     // stored value unchanged.
-                    switch (_totall)
+                    switch (_type)
                     {
                         case 0:
                             dou[compositionset[i, 1]] = _dou;
@@ -262,11 +248,6 @@ namespace welnolor
             {
                 //获取
                 int _pos;
-                int _offse;
-                int _length;
-                int _block2;
-                int _pos2;
-                int _length2;
                 for (int i = 0; i < totalnum; i++)
                 {
                     //创建空数据的容器
@@ -279,15 +260,6 @@ namespace welnolor
 
                     //类型总偏移
                     _pos = compositionsset[i, 1] + blockset[compositionsset[i, 0], 0] + blockset[compositionsset[i, 0], 1] * (this.num);
-                    //偏移量
-                    _offse = compositionsset[i, 2];
-                    //长度
-                    _length = compositionsset[i, 3];
-                    _block2 = compositionsset[i, 4];
-                    //写入到合成的偏移量
-                    _pos2 = compositionsset[i, 5];
-                    //写入到合成的长度
-                    _length2 = compositionsset[i, 7];
 
 
                     if (compositionset[i, 0] > 2) return;
@@ -304,7 +276,7 @@ namespace welnolor
                             break;
                     }
 
-                    _rulesdata.writedata(_pos, _offse, _length, _block2, _pos2, _length2, _dou, _bool, _str);
+                    _rulesdata.writedata(_pos, compositionsset[i, 2], compositionsset[i, 3], compositionsset[i, 4], compositionsset[i, 5], compositionsset[i, 7], _dou, _bool, _str);
                 }
 
             }

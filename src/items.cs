@@ -34,8 +34,8 @@ namespace welnolor
             { 0,11 },
         };
         /// <summary>
-        /// Per column: {blockset row, byte offset in the record, read type, read count, lower
-        /// bound, upper bound, not read here, vvy}. The eight skill columns alternate skill code
+        /// Per column: {blockset row, byte offset in the record, bit shift, mask, lower
+        /// bound, upper bound, not read here, method}. The eight skill columns alternate skill code
         /// and modify value at offsets 0,2,...,14 of a 0x10-byte record. The last four use offsets
         /// 0,1,2,4 of a 0x08-byte record.
         /// </summary>
@@ -733,32 +733,27 @@ namespace welnolor
                 }
             }
             /// <summary>
-            /// Reads every column from rulesdata into the slot that readdata reports through qq.
+            /// Reads every column from rulesdata into the slot that readdata reports through type.
             /// The address formula must stay identical to setdata's so that edits go back to the
             /// same bytes.
             /// </summary>
             public void getdata(rulesdata _rulesdata)
             {
                 for (int i = 0; i < totalnum; i++)
-                {//(int address, int readtype,int num,int regionsmin,int regionsmax,int vvy,out double xx, out bool? yy, out string zz)
+                {
                     // For column 1 of item 2: 2 + 0x146AB0 + 0x10 * 2 = 0x146AD2.
                     int address = itemsset[i, 1] + blockset[itemsset[i, 0], 0] + blockset[itemsset[i, 0], 1] * num;
-                    int readtype = itemsset[i, 2];
-                    int readnum = itemsset[i, 3];
-                    int regionmin = itemsset[i, 4];
-                    int regionmax = itemsset[i, 5];
-                    int vvy = itemsset[i, 7];
-                    double xx;
-                    bool? yy;
-                    string zz;
-                    int qq;
-                    _rulesdata.readdata(address, readtype, readnum, regionmin, regionmax, vvy, out xx, out yy, out zz,out qq);
-                    // A qq outside 0..2 discards the value read.
-                    switch (qq)
+                    double d;
+                    bool? b;
+                    string s;
+                    int type;
+                    _rulesdata.readdata(address, itemsset[i, 2], itemsset[i, 3], itemsset[i, 4], itemsset[i, 5], itemsset[i, 7], out d, out b, out s,out type);
+                    // A type outside 0..2 discards the value read.
+                    switch (type)
                     {
-                        case 0: dou[itemset[i, 1]] = xx; break;
-                        case 1: boo[itemset[i, 1]] = yy; break;
-                        case 2: str[itemset[i, 1]] = zz; break;
+                        case 0: dou[itemset[i, 1]] = d; break;
+                        case 1: boo[itemset[i, 1]] = b; break;
+                        case 2: str[itemset[i, 1]] = s; break;
                         default: break;
                     }
                 }
@@ -766,31 +761,26 @@ namespace welnolor
             }
             /// <summary>
             /// Writes every column back. The value sent follows itemset's kind rather than
-            /// readdata's qq, and the unused arguments stay 0, false or "".
+            /// readdata's type, and the unused arguments stay 0, false or "".
             /// </summary>
             public void setdata(rulesdata _rulesdata)
             {
                 for (int i = 0; i < totalnum; i++)
                 {
-                    double xx=0;
-                    bool? yy=false;
-                    string zz="";
+                    double d=0;
+                    bool? b=false;
+                    string s="";
                     int address = itemsset[i, 1] + blockset[itemsset[i, 0], 0] + blockset[itemsset[i, 0], 1] * num;
-                    int readtype = itemsset[i, 2];
-                    int readnum = itemsset[i, 3];
-                    int regionmin = itemsset[i, 4];
-                    int regionmax = itemsset[i, 5];
-                    int vvy = itemsset[i, 7];
                     // A kind above 2 ends the whole write, so later columns are not written.
                     if( itemset[i,0] >2)return;
                     switch (itemset[i, 0])
                     {
-                        case 0: xx = dou[itemset[i, 1]]; break;
-                        case 1: yy = boo[itemset[i, 1]]; break;
-                        case 2: zz = str[itemset[i, 1]]; break;
+                        case 0: d = dou[itemset[i, 1]]; break;
+                        case 1: b = boo[itemset[i, 1]]; break;
+                        case 2: s = str[itemset[i, 1]]; break;
                         default: break;
                     }
-                    _rulesdata.writedata(address, readtype, readnum, regionmin, regionmax, vvy,xx,yy,zz);
+                    _rulesdata.writedata(address, itemsset[i, 2], itemsset[i, 3], itemsset[i, 4], itemsset[i, 5], itemsset[i, 7],d,b,s);
                 }
             }
 

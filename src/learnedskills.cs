@@ -623,16 +623,11 @@ namespace welnolor
                     // Example: the description of skill 2 is at 0x19a3e8 + 0x40 * 2 = 0x19a468.
                     int address = learnedskillsset[i, 1]
                     + blockset[learnedskillsset[i, 0], 0] + blockset[learnedskillsset[i, 0], 1] * num;
-                    int bits = learnedskillsset[i, 2];
-                    int bytes = learnedskillsset[i, 3];
-                    int mask1 = learnedskillsset[i, 4];
-                    int mask2 = learnedskillsset[i, 5];
-                    int addtype = learnedskillsset[i, 7];
                     double dd;
                     bool? bb;
                     string str1;
                     int ytype;
-                    _rulesdata.readdata(address, bits, bytes, mask1, mask2, addtype, out  dd, out bb, out str1,out ytype);
+                    _rulesdata.readdata(address, learnedskillsset[i, 2], learnedskillsset[i, 3], learnedskillsset[i, 4], learnedskillsset[i, 5], learnedskillsset[i, 7], out  dd, out bb, out str1,out ytype);
                     switch (ytype)
                     {
                         case 0:
@@ -663,11 +658,6 @@ namespace welnolor
                     int address = learnedskillsset[i, 1]
                   + blockset[learnedskillsset[i, 0], 0] + blockset[learnedskillsset[i, 0], 1] * num;
                     
-                    int bits = learnedskillsset[i, 2];
-                    int bytes = learnedskillsset[i, 3];
-                    int mask1 = learnedskillsset[i, 4];
-                    int mask2 = learnedskillsset[i, 5];
-                    int addtype = learnedskillsset[i, 7];
                     // A column kind above 2 ends the whole write, so later columns are not
                     // written.
                     if (learnedskillset[i, 0] > 2) return;
@@ -683,7 +673,7 @@ namespace welnolor
                             str1 = str[learnedskillset[i, 1]];
                             break;
                     }
-                    _rulesdata.writedata(address, bits, bytes, mask1, mask2, addtype, dd, bb, str1);
+                    _rulesdata.writedata(address, learnedskillsset[i, 2], learnedskillsset[i, 3], learnedskillsset[i, 4], learnedskillsset[i, 5], learnedskillsset[i, 7], dd, bb, str1);
                 }
             }
             

@@ -21,8 +21,8 @@ namespace welnolor
         public static int[,] blockset = rulesdata.blockset;
 
         /// <summary>
-        /// One row per field: [block row, offset in record, datatype, digit, bdigit, bdigit1,
-        /// unused, decimaldigit], as memitems.memitemsset. These offsets are this program's own
+        /// One row per field: [block row, offset in record, bit shift, mask, min, max,
+        /// unused, method], as memitems.memitemsset. These offsets are this program's own
         /// choice: given name text at 0x04 and family name at 0x11 (13 bytes each, method 33),
         /// then one byte each for 统率, 武力, 智力, 政治, 兵科 and 战法 at 0x1E to 0x23.
         /// </summary>
@@ -105,12 +105,12 @@ namespace welnolor
             {
                 for (int i = 0; i < totalnum; i++)
                 {
-                    int block = memcharactsset[i, 1] + blockset[memcharactsset[i, 0], 0] + blockset[memcharactsset[i, 0], 1] * num;
+                    int address = memcharactsset[i, 1] + blockset[memcharactsset[i, 0], 0] + blockset[memcharactsset[i, 0], 1] * num;
                     double d;
                     bool? b;
                     string s;
                     int type;
-                    _rulesdata.memreaddata(block, memcharactsset[i, 2], memcharactsset[i, 3], memcharactsset[i, 4], memcharactsset[i, 5], memcharactsset[i, 7], out d, out b, out s, out type);
+                    _rulesdata.memreaddata(address, memcharactsset[i, 2], memcharactsset[i, 3], memcharactsset[i, 4], memcharactsset[i, 5], memcharactsset[i, 7], out d, out b, out s, out type);
                     switch (type)
                     {
                         case 0:

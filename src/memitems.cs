@@ -58,8 +58,8 @@ namespace welnolor
                     168
                 }
             };
-            // One row per field: [block row, offset in record, datatype, digit, bdigit, bdigit1,
-            // unused, decimaldigit]. Example: num 2 gives 4 + 438000 + 76 * 2 = 438156.
+            // One row per field: [block row, offset in record, bit shift, mask, min, max,
+            // unused, method]. Example: num 2 gives 4 + 438000 + 76 * 2 = 438156.
             memitemsset = new int[1, 8]
             {
                 {
@@ -137,17 +137,12 @@ namespace welnolor
             {
                 for (int i = 0; i < totalnum; i++)
                 {
-                    int block = memitemsset[i, 1] + blockset[memitemsset[i, 0], 0] + blockset[memitemsset[i, 0], 1] * num;
-                    int datatype = memitemsset[i, 2];
-                    int digit = memitemsset[i, 3];
-                    int bdigit = memitemsset[i, 4];
-                    int bdigit1 = memitemsset[i, 5];
-                    int decimaldigit = memitemsset[i, 7];
+                    int address = memitemsset[i, 1] + blockset[memitemsset[i, 0], 0] + blockset[memitemsset[i, 0], 1] * num;
                     double d;
                     bool? b;
                     string s;
                     int type;
-                    _rulesdata.memreaddata(block, datatype, digit, bdigit, bdigit1, decimaldigit, out d, out b, out s, out type);
+                    _rulesdata.memreaddata(address, memitemsset[i, 2], memitemsset[i, 3], memitemsset[i, 4], memitemsset[i, 5], memitemsset[i, 7], out d, out b, out s, out type);
                     // The type reported by memreaddata picks the array, not memitemset. If the two
                     // disagree, the indexer will not show the value for this column. A type
                     // outside 0 to 2 stores nothing.
@@ -173,12 +168,7 @@ namespace welnolor
                     double d = 0;
                     bool? b = false;
                     string s = "";
-                    int block = memitemsset[i, 1] + blockset[memitemsset[i, 0], 0] + blockset[memitemsset[i, 0], 1] * num;
-                    int datatype = memitemsset[i, 2];
-                    int digit = memitemsset[i, 3];
-                    int bdigit = memitemsset[i, 4];
-                    int bdigit1 = memitemsset[i, 5];
-                    int decimaldigit = memitemsset[i, 7];
+                    int address = memitemsset[i, 1] + blockset[memitemsset[i, 0], 0] + blockset[memitemsset[i, 0], 1] * num;
                     // A kind above 2 ends the whole write, so later rows are not written either.
                     if (memitemset[i, 0] > 2) return;
                     switch (memitemset[i, 0])
@@ -194,7 +184,7 @@ namespace welnolor
                         break;
                     }
                     // Values of the unused kinds are passed as 0, false and "".
-                    _rulesdata.memwritedata(block, datatype, digit, bdigit, bdigit1, decimaldigit, d, b, s);
+                    _rulesdata.memwritedata(address, memitemsset[i, 2], memitemsset[i, 3], memitemsset[i, 4], memitemsset[i, 5], memitemsset[i, 7], d, b, s);
                 }
             }
         }

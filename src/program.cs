@@ -69,10 +69,10 @@ namespace welnolor
 
     public class selectitem
     {
-      public ObservableCollection<welnolor.memabilitys.memability> mySelectedItems;
-      public double[] dou = new double[welnolor.memabilitys.doublenum];
-      public bool?[] boo = new bool?[welnolor.memabilitys.boolnum];
-      public string[] str = new string[welnolor.memabilitys.stringnum];
+      public ObservableCollection<memability> mySelectedItems;
+      public double[] dou = new double[doublenum];
+      public bool?[] boo = new bool?[boolnum];
+      public string[] str = new string[stringnum];
       public void window()
       {
         abilitys_window _abilitys_window = new abilitys_window(dou, boo, str);
@@ -124,81 +124,70 @@ namespace welnolor
       public event PropertyChangedEventHandler PropertyChanged;
       public int _num;
       public int num { get { return _num; } set { _num = value; } }
-      public double[] dou = new double[welnolor.memabilitys.doublenum];
-      public bool?[] boo = new bool?[welnolor.memabilitys.boolnum];
-      public string[] str = new string[welnolor.memabilitys.stringnum];
+      public double[] dou = new double[doublenum];
+      public bool?[] boo = new bool?[boolnum];
+      public string[] str = new string[stringnum];
       public object this[int index]
       {
         get
         {
-          if (index >= welnolor.memabilitys.totalnum) return null;
-          if (welnolor.memabilitys.memabilityset[index, 0] == 1)
+          if (index >= totalnum) return null;
+          if (memabilityset[index, 0] == 1)
           {
-            if (boo[welnolor.memabilitys.memabilityset[index, 1]] == true)
+            if (boo[memabilityset[index, 1]] == true)
               return "○";
             else
               return "×";
           }
-          else if (welnolor.memabilitys.memabilityset[index, 0] == 2)
-            return str[welnolor.memabilitys.memabilityset[index, 1]];
+          else if (memabilityset[index, 0] == 2)
+            return str[memabilityset[index, 1]];
 
-          if (welnolor.memabilitys.memabilitysname[index] == "範囲")
+          if (memabilitysname[index] == "範囲")
           {
-            if (dou[welnolor.memabilitys.memabilityset[index, 1]] < welnolor.memabilitys.range.Length)
-              return welnolor.memabilitys.range[(int)dou[welnolor.memabilitys.memabilityset[index, 1]]];
+            if (dou[memabilityset[index, 1]] < range.Length)
+              return range[(int)dou[memabilityset[index, 1]]];
             else
               return "";
           }
-          else if (welnolor.memabilitys.memabilitysname[index] == "範囲種類")
+          else if (memabilitysname[index] == "範囲種類")
           {
-            if (dou[welnolor.memabilitys.memabilityset[index, 1]] < welnolor.memabilitys.rangeset.Length)
-              return welnolor.memabilitys.rangeset[(int)dou[welnolor.memabilitys.memabilityset[index, 1]]];
+            if (dou[memabilityset[index, 1]] < rangeset.Length)
+              return rangeset[(int)dou[memabilityset[index, 1]]];
             else
               return "";
           }
-          else if (welnolor.memabilitys.memabilitysname[index] == "ダメージ系統")
+          else if (memabilitysname[index] == "ダメージ系統")
           {
-            if (dou[welnolor.memabilitys.memabilityset[index, 1]] < welnolor.memabilitys.damage.Length)
-              return welnolor.memabilitys.damage[(int)dou[welnolor.memabilitys.memabilityset[index, 1]]];
+            if (dou[memabilityset[index, 1]] < damage.Length)
+              return damage[(int)dou[memabilityset[index, 1]]];
             else
               return "";
           }
           else
-            return dou[welnolor.memabilitys.memabilityset[index, 1]];
+            return dou[memabilityset[index, 1]];
         }
       }
       public void getdata(rulesdata _rulesdata)
       {
-        int dc;
-        int val1;
-        int val2;
-        int val3;
-        int val22;
-        int val7;
         double num1;
-        bool? flog;
+        bool? flag;
         string chars;
-        int tys;
+        int type;
 
-        for (int i = 0; i < welnolor.memabilitys.totalnum; i++)
+        for (int i = 0; i < totalnum; i++)
         {
-          dc = welnolor.memabilitys.memabilitysset[i, 1] + welnolor.memabilitys.blockset[welnolor.memabilitys.memabilitysset[i, 0], 0] + welnolor.memabilitys.blockset[welnolor.memabilitys.memabilitysset[i, 0], 1] * num;
-          val1 = welnolor.memabilitys.memabilitysset[i, 2];
-          val2 = welnolor.memabilitys.memabilitysset[i, 3];
-          val3 = welnolor.memabilitys.memabilitysset[i, 4];
-          val22 = welnolor.memabilitys.memabilitysset[i, 5];
-          val7 = welnolor.memabilitys.memabilitysset[i, 7];
-          _rulesdata.memreaddata(dc, val1, val2, val3, val22, val7, out num1, out flog, out chars, out tys);
-          switch (tys)
+          int address = memabilitysset[i, 1] + blockset[memabilitysset[i, 0], 0] + blockset[memabilitysset[i, 0], 1] * num;
+          _rulesdata.memreaddata(address, memabilitysset[i, 2], memabilitysset[i, 3], memabilitysset[i, 4], memabilitysset[i, 5], memabilitysset[i, 7], out num1, out flag, out chars, out type);
+          switch (type)
           {
             case 0:
-              dou[welnolor.memabilitys.memabilityset[i, 1]] = num1;
+              dou[memabilityset[i, 1]] = num1;
               break;
             case 1:
-              boo[welnolor.memabilitys.memabilityset[i, 1]] = flog;
+              boo[memabilityset[i, 1]] = flag;
               break;
             case 2:
-              str[welnolor.memabilitys.memabilityset[i, 1]] = chars;
+              str[memabilityset[i, 1]] = chars;
               break;
           }
         }
@@ -206,38 +195,27 @@ namespace welnolor
 
       public void setdata(rulesdata _rulesdata)
       {
-        int dc;
-        int val1;
-        int val2;
-        int val3;
-        int val22;
-        int val7;
-        for (int i = 0; i < welnolor.memabilitys.totalnum; i++)
+        for (int i = 0; i < totalnum; i++)
         {
           double num1 = 0;
-          bool? flog = false;
+          bool? flag = false;
           string chars = "";
-          dc = welnolor.memabilitys.memabilitysset[i, 1] + welnolor.memabilitys.blockset[welnolor.memabilitys.memabilitysset[i, 0], 0] + welnolor.memabilitys.blockset[welnolor.memabilitys.memabilitysset[i, 0], 1] * num;
-          val1 = welnolor.memabilitys.memabilitysset[i, 2];
-          val2 = welnolor.memabilitys.memabilitysset[i, 3];
-          val3 = welnolor.memabilitys.memabilitysset[i, 4];
-          val22 = welnolor.memabilitys.memabilitysset[i, 5];
-          val7 = welnolor.memabilitys.memabilitysset[i, 7];
-          if (welnolor.memabilitys.memabilityset[i, 0] > 2)
+          int address = memabilitysset[i, 1] + blockset[memabilitysset[i, 0], 0] + blockset[memabilitysset[i, 0], 1] * num;
+          if (memabilityset[i, 0] > 2)
             return;
-          switch (welnolor.memabilitys.memabilityset[i, 0])
+          switch (memabilityset[i, 0])
           {
             case 0:
-              num1 = dou[welnolor.memabilitys.memabilityset[i, 1]];
+              num1 = dou[memabilityset[i, 1]];
               break;
             case 1:
-              flog = boo[welnolor.memabilitys.memabilityset[i, 1]];
+              flag = boo[memabilityset[i, 1]];
               break;
             case 2:
-              chars = str[welnolor.memabilitys.memabilityset[i, 1]];
+              chars = str[memabilityset[i, 1]];
               break;
           }
-          _rulesdata.memwritedata(dc, val1, val2, val3, val22, val7, num1, flog, chars);
+          _rulesdata.memwritedata(address, memabilitysset[i, 2], memabilitysset[i, 3], memabilitysset[i, 4], memabilitysset[i, 5], memabilitysset[i, 7], num1, flag, chars);
         }
       }
       public memability(int nums, rulesdata _rulesdatas)

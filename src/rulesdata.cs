@@ -500,7 +500,7 @@ namespace welnolor
                         data = Convert.ToInt32(num1);
                         break;
                     case 1:
-                        if (num2.GetValueOrDefault() == true && (bool)num2 == true)
+                        if (num2 == true)
                             data = 1;
                         else
                             data = 0;
@@ -613,7 +613,7 @@ namespace welnolor
                         data = Convert.ToInt32(num1);
                         break;
                     case 31:
-                        if (num2.GetValueOrDefault() == true && (bool)num2 == true)
+                        if (num2 == true)
                             data = 0x31;
                         else
                             data = 0;
@@ -627,7 +627,7 @@ namespace welnolor
                             data = Convert.ToInt32(num1) + 65;
                         break;
                     case 36:
-                        if (num2.GetValueOrDefault() == true && (bool)num2 == true)
+                        if (num2 == true)
                             data = 0x2f;
                         else
                             data = 0;
@@ -1248,10 +1248,9 @@ namespace welnolor
                     case 0:
                         data = Convert.ToInt32(num1);
                         break;
-                    // A null num2 counts as false. GetValueOrDefault() is checked first, so the
-                    // cast never sees null.
+                    // A null num2 counts as false.
                     case 1:
-                        if (num2.GetValueOrDefault() == true && (bool)num2 == true)
+                        if (num2 == true)
                             data = 1;
                         else
                             data = 0;
@@ -1379,7 +1378,7 @@ namespace welnolor
                     // Stored as 0x31 or 0. readdata reports true only for exactly 49, so any other
                     // nonzero byte reads back as false.
                     case 31:
-                        if (num2.GetValueOrDefault() == true && (bool)num2 == true)
+                        if (num2 == true)
                             data = 0x31;
                         else
                             data = 0;
@@ -1397,7 +1396,7 @@ namespace welnolor
                         break;
                     // Stored as 0x2f or 0. On read only 0x2f counts as true.
                     case 36:
-                        if (num2.GetValueOrDefault() == true && (bool)num2 == true)
+                        if (num2 == true)
                             data = 0x2f;
                         else
                             data = 0;

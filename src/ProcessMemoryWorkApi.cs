@@ -27,8 +27,7 @@ namespace welnolor
         {
             // Takes the process name without the ".exe" extension and returns an empty array when
             // none match.
-            Process[] ProcessId = Process.GetProcessesByName(name);
-            return ProcessId;
+            return Process.GetProcessesByName(name);
         }
         public static IntPtr gethandle(Process[] ProcessID)
         {
@@ -39,8 +38,7 @@ namespace welnolor
             {
                 // Only the first match is opened. OpenProcess returns IntPtr.Zero on failure, so
                 // callers must check for Zero either way.
-                IntPtr handle = OpenProcess(PROCESS_ALL_ACCESS, 0, (uint)ProcessID[0].Id);
-                return handle;
+                return OpenProcess(PROCESS_ALL_ACCESS, 0, (uint)ProcessID[0].Id);
             }
             else
                 return IntPtr.Zero;

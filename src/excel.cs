@@ -12,9 +12,7 @@ namespace welnolor
             // Excel cells are 1-based, so the zero-based column x and row y are each shifted by
             // one. Text gives the cell's displayed text.
             Range re = (Range)_wsh.Cells[y + 1, x + 1];
-            String text = (String)re.Text;
-
-            return text;
+            return (String)re.Text;
         }
 
         public String[] getcharactsname()

@@ -373,8 +373,7 @@ namespace welnolor
                 return "";
             using (StreamReader sr = new StreamReader(proid, System.Text.Encoding.GetEncoding("gb2312")))
             {
-                String line = sr.ReadLine();
-                return line;
+                return sr.ReadLine();
             }
 
         }
@@ -677,9 +676,7 @@ namespace welnolor
                     byarr[i] = name_data[byteoffs];
                     byteoffs++;
                 }
-                string str;
-                str = System.Text.Encoding.Default.GetString(byarr);
-                num1 = Convert.ToDouble(str);
+                num1 = Convert.ToDouble(System.Text.Encoding.Default.GetString(byarr));
                 if (buf == 0x2d)
                     num1 = -num1;
                 way = 0;
@@ -1460,9 +1457,7 @@ namespace welnolor
                     byarr[i] = rules_data[byteoffs];
                     byteoffs++;
                 }
-                string str;
-                str = System.Text.Encoding.Default.GetString(byarr);
-                num1 = Convert.ToDouble(str);
+                num1 = Convert.ToDouble(System.Text.Encoding.Default.GetString(byarr));
                 if (buf == 0x2d)
                     num1 = -num1;
                 way = 0;

@@ -29,16 +29,16 @@ namespace welnolor
             // none match.
             return Process.GetProcessesByName(name);
         }
-        public static IntPtr gethandle(Process[] ProcessID)
+        public static IntPtr gethandle(Process[] parr)
         {
             // 0x1F0FFF is the full access mask used by older Windows versions.
             const uint PROCESS_ALL_ACCESS = 0x1F0FFF;
 
-            if (ProcessID.Length > 0)
+            if (parr.Length > 0)
             {
                 // Only the first match is opened. OpenProcess returns IntPtr.Zero on failure, so
                 // callers must check for Zero either way.
-                return OpenProcess(PROCESS_ALL_ACCESS, 0, (uint)ProcessID[0].Id);
+                return OpenProcess(PROCESS_ALL_ACCESS, 0, (uint)parr[0].Id);
             }
             else
                 return IntPtr.Zero;

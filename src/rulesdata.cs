@@ -189,7 +189,7 @@ namespace welnolor
                             // The pointer is decoded little-endian like every other word. It is
                             // used as a 32-bit address, so a top bit set in it makes a negative
                             // int.
-                            int tmpos2 = readint(0, memtmp_data2);
+                            int recaddr = readint(0, memtmp_data2);
 
                             pos += memset2[i2, 1];
 
@@ -199,7 +199,7 @@ namespace welnolor
                             while (len[0] != 4 && count > 0)
                             {
                                 len = new int[1];
-                                ProcessMemoryWorkApi.ReadProcessMemory(phandle, (IntPtr)tmpos2, memtmp_data, blockset[i2, 1], len);
+                                ProcessMemoryWorkApi.ReadProcessMemory(phandle, (IntPtr)recaddr, memtmp_data, blockset[i2, 1], len);
                                 count--;
                             }
                             if (len[0] != blockset[i2, 1])
@@ -233,7 +233,7 @@ namespace welnolor
                                 rmnflag = 0;
                                 return;
                             }
-                            int tmpos2 = readint(0, memtmp_data2);
+                            int recaddr = readint(0, memtmp_data2);
 
                             pos += memset2[i2, 1];
 
@@ -243,7 +243,7 @@ namespace welnolor
                             while (len[0] != 4 && count > 0)
                             {
                                 len = new int[1];
-                                ProcessMemoryWorkApi.ReadProcessMemory(phandle, (IntPtr)tmpos2, memtmp_data, blockset[i2, 1], len);
+                                ProcessMemoryWorkApi.ReadProcessMemory(phandle, (IntPtr)recaddr, memtmp_data, blockset[i2, 1], len);
                                 count--;
                             }
                             if (len[0] != blockset[i2, 1])
@@ -277,7 +277,7 @@ namespace welnolor
                                 rmnflag = 0;
                                 return;
                             }
-                            int tmpos2 = readint(0, memtmp_data2);
+                            int recaddr = readint(0, memtmp_data2);
 
                             pos += memset2[i2, 1];
 
@@ -287,7 +287,7 @@ namespace welnolor
                             while (len[0] != 4 && count > 0)
                             {
                                 len = new int[1];
-                                ProcessMemoryWorkApi.ReadProcessMemory(phandle, (IntPtr)tmpos2, memtmp_data, blockset[i2, 1], len);
+                                ProcessMemoryWorkApi.ReadProcessMemory(phandle, (IntPtr)recaddr, memtmp_data, blockset[i2, 1], len);
                                 count--;
                             }
                             if (len[0] != blockset[i2, 1])
@@ -659,8 +659,8 @@ namespace welnolor
 
             if (method == 32)
             {
-                byte buf = name_data[byteoffs];
-                if (buf != 0x2d && buf != 0x2b)
+                byte sign = name_data[byteoffs];
+                if (sign != 0x2d && sign != 0x2b)
                 {
                     way = 0;
                     num1 = 0;
@@ -677,7 +677,7 @@ namespace welnolor
                     byteoffs++;
                 }
                 num1 = Convert.ToDouble(System.Text.Encoding.Default.GetString(byarr));
-                if (buf == 0x2d)
+                if (sign == 0x2d)
                     num1 = -num1;
                 way = 0;
                 num2 = false;
@@ -1081,12 +1081,12 @@ namespace welnolor
                 // was before the first save. .bak is overwritten on every save with the content
                 // that this save replaces.
                 var oriName = fileName + ".ori.bak";
-                var orgName = fileName + ".bak";
+                var bakName = fileName + ".bak";
                 if (File.Exists(fileName))
                 {
                     if (!File.Exists(oriName))
                         File.Copy(fileName, oriName, true);
-                    File.Copy(fileName, orgName, true);
+                    File.Copy(fileName, bakName, true);
                 }
                 // The backups must be copied before File.Create, because File.Create truncates the
                 // target.
@@ -1440,8 +1440,8 @@ namespace welnolor
             // as 0. That matches how the writer stores zero.
             if (method == 32)
             {
-                byte buf = rules_data[byteoffs];
-                if (buf != 0x2d && buf != 0x2b)
+                byte sign = rules_data[byteoffs];
+                if (sign != 0x2d && sign != 0x2b)
                 {
                     way = 0;
                     num1 = 0;
@@ -1458,7 +1458,7 @@ namespace welnolor
                     byteoffs++;
                 }
                 num1 = Convert.ToDouble(System.Text.Encoding.Default.GetString(byarr));
-                if (buf == 0x2d)
+                if (sign == 0x2d)
                     num1 = -num1;
                 way = 0;
                 num2 = false;

@@ -1804,23 +1804,10 @@ namespace welnolor
         private void writeint(int offs, byte[] array, int data)
         {
 
-            int a = data & 0xff;
-            byte c = (byte)a;
-            array[offs] = c;
-            a = data;
-            a = (a >> 8) & 0xff;
-            c = (byte)a;
-            array[offs + 1] = c;
-            a = data;
-
-            a = (a >> 16) & 0xff;
-            c = (byte)a;
-            array[offs + 2] = c;
-            a = data;
-
-            a = (a >> 24) & 0xff;
-            c = (byte)a;
-            array[offs + 3] = c;
+            array[offs] = (byte)(data & 0xff);
+            array[offs + 1] = (byte)((data >> 8) & 0xff);
+            array[offs + 2] = (byte)((data >> 16) & 0xff);
+            array[offs + 3] = (byte)((data >> 24) & 0xff);
 
 
         }

@@ -1789,12 +1789,9 @@ namespace welnolor
         {
             int b = array[offs + 3];
             b = b << 8;
-            byte c = array[offs + 2];
-            b = (b + c) << 8;
-            c = array[offs + 1];
-            b = (b + c) << 8;
-            c = array[offs];
-            b = b + c;
+            b = (b + array[offs + 2]) << 8;
+            b = (b + array[offs + 1]) << 8;
+            b = b + array[offs];
             return b;
         }
 

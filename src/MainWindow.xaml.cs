@@ -853,8 +853,7 @@ namespace welnolor {
             foreach (items.item item in listView_items.SelectedItems) {
                 itemselectitems.mySelectedItems.Add(item);
             }
-            int so = itemselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (itemselectitems.mySelectedItems.Count < 1) return;
             itemselectitems.dou = itemselectitems.mySelectedItems[0].dou;
             itemselectitems.boo = itemselectitems.mySelectedItems[0].boo;
             itemselectitems.str = itemselectitems.mySelectedItems[0].str;
@@ -916,8 +915,7 @@ namespace welnolor {
             foreach (abilitys.ability item in listView_abilitys.SelectedItems) {
                 abilityselectitems.mySelectedItems.Add(item);
             }
-            int so = abilityselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (abilityselectitems.mySelectedItems.Count < 1) return;
             abilityselectitems.dou = abilityselectitems.mySelectedItems[0].dou;
             abilityselectitems.boo = abilityselectitems.mySelectedItems[0].boo;
             abilityselectitems.str = abilityselectitems.mySelectedItems[0].str;
@@ -976,8 +974,7 @@ namespace welnolor {
             foreach (lastskills.lastskill item in listView_lastskills.SelectedItems) {
                 lastskillselectitems.mySelectedItems.Add(item);
             }
-            int so = lastskillselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (lastskillselectitems.mySelectedItems.Count < 1) return;
             // Timed skill and attribute selections also carry the row name. namesave_Click copies
             // the names of these two tables back into their arrays.
             lastskillselectitems.names = lastskillselectitems.mySelectedItems[0].name;
@@ -1039,8 +1036,7 @@ namespace welnolor {
             foreach (learnedskills.learnedskill item in listView_learnedskills.SelectedItems) {
                 learnedskillselectitems.mySelectedItems.Add(item);
             }
-            int so = learnedskillselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (learnedskillselectitems.mySelectedItems.Count < 1) return;
             learnedskillselectitems.dou = learnedskillselectitems.mySelectedItems[0].dou;
             learnedskillselectitems.boo = learnedskillselectitems.mySelectedItems[0].boo;
             learnedskillselectitems.str = learnedskillselectitems.mySelectedItems[0].str;
@@ -1097,8 +1093,7 @@ namespace welnolor {
             foreach (learnedabilitys.learnedability item in listView_learnedabilitys.SelectedItems) {
                 learnedabilityselectitems.mySelectedItems.Add(item);
             }
-            int so = learnedabilityselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (learnedabilityselectitems.mySelectedItems.Count < 1) return;
             learnedabilityselectitems.dou = learnedabilityselectitems.mySelectedItems[0].dou;
             learnedabilityselectitems.boo = learnedabilityselectitems.mySelectedItems[0].boo;
             learnedabilityselectitems.str = learnedabilityselectitems.mySelectedItems[0].str;
@@ -1155,8 +1150,7 @@ namespace welnolor {
             foreach (attributes.attribute item in listView_attributes.SelectedItems) {
                 attributeselectitems.mySelectedItems.Add(item);
             }
-            int so = attributeselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (attributeselectitems.mySelectedItems.Count < 1) return;
             attributeselectitems.names = attributeselectitems.mySelectedItems[0].name;
             attributeselectitems.dou = attributeselectitems.mySelectedItems[0].dou;
             attributeselectitems.boo = attributeselectitems.mySelectedItems[0].boo;
@@ -1217,8 +1211,7 @@ namespace welnolor {
             foreach (armyattributes.armyattribute item in listView_armyattributes.SelectedItems) {
                 armyattributeselectitems.mySelectedItems.Add(item);
             }
-            int so = armyattributeselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (armyattributeselectitems.mySelectedItems.Count < 1) return;
             armyattributeselectitems.dou = armyattributeselectitems.mySelectedItems[0].dou;
             armyattributeselectitems.boo = armyattributeselectitems.mySelectedItems[0].boo;
             armyattributeselectitems.str = armyattributeselectitems.mySelectedItems[0].str;
@@ -1293,8 +1286,7 @@ namespace welnolor {
             foreach (citysnums.citysnum item in listView_citysnums.SelectedItems) {
                 citysnumselectitems.mySelectedItems.Add(item);
             }
-            int so = citysnumselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (citysnumselectitems.mySelectedItems.Count < 1) return;
             citysnumselectitems.dou = citysnumselectitems.mySelectedItems[0].dou;
             citysnumselectitems.boo = citysnumselectitems.mySelectedItems[0].boo;
             citysnumselectitems.str = citysnumselectitems.mySelectedItems[0].str;
@@ -1351,8 +1343,7 @@ namespace welnolor {
             foreach (compositions.composition item in listView_compositions.SelectedItems) {
                 compositionselectitems.mySelectedItems.Add(item);
             }
-            int so = compositionselectitems.mySelectedItems.Count;
-            if (so < 1) return;
+            if (compositionselectitems.mySelectedItems.Count < 1) return;
             compositionselectitems.dou = compositionselectitems.mySelectedItems[0].dou;
             compositionselectitems.boo = compositionselectitems.mySelectedItems[0].boo;
             compositionselectitems.str = compositionselectitems.mySelectedItems[0].str;

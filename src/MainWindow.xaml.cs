@@ -1373,8 +1373,7 @@ namespace welnolor {
             for (int j = 0; j < compositionsnum; j++) {
                 // The row number comes from column 0 of compositionskillset, not from j; for
                 // example, j = 12 passes 28.
-                int a = compositionskillset[j,0];
-                compositionitems.Add(new compositions.composition(a,_rulesdata,compositionskillname[j]));
+                compositionitems.Add(new compositions.composition(compositionskillset[j,0],_rulesdata,compositionskillname[j]));
             }
             listView_compositions.ItemsSource = compositionitems;
         }

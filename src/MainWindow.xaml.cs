@@ -1655,21 +1655,21 @@ namespace welnolor {
         }
 
         private void find_Click(object sender, RoutedEventArgs e) {
-            string[] a;
-            ListView q;
+            string[] used;
+            ListView lv;
             // For tabs without search, switchtb returns an empty array and an unattached ListView
             // with no items.
-            switchtb(out a, out q);
-            if (a != null && a.Length == 0) {
+            switchtb(out used, out lv);
+            if (used != null && used.Length == 0) {
                 System.Windows.MessageBox.Show("请切换至可搜索列表！");
-            } else if (!q.HasItems) {
+            } else if (!lv.HasItems) {
                 System.Windows.MessageBox.Show("列表是空的！");
             } else {
                 // The dialog receives the tab names, the list and its headers. Matches come back
                 // as the list's selection, which the status line then counts.
-                find_Window fw = new find_Window(tb1, tb2, tb3, q, a);
+                find_Window fw = new find_Window(tb1, tb2, tb3, lv, used);
                 fw.ShowDialog();
-                textBlock.Text = "已搜索到" + System.Convert.ToString(q.SelectedItems.Count) + "条符合项";
+                textBlock.Text = "已搜索到" + System.Convert.ToString(lv.SelectedItems.Count) + "条符合项";
             }
         }
         private void CommandBinding_CanExecute_find(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e){
@@ -1686,37 +1686,37 @@ namespace welnolor {
         /// </summary>
         private void tabControl1_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             tb1 = (string)((TabItem)tabControl1.SelectedItem).Header;
-            string[] a;
-            ListView q;
-            switchtb(out a, out q);
+            string[] used;
+            ListView lv;
+            switchtb(out used, out lv);
             // On the global settings tab, switchtb returns a new empty ListView, so the count is 0
             // and the default text shows.
-            if (q.SelectedItems.Count == 0) {
+            if (lv.SelectedItems.Count == 0) {
                 textBlock.Text = "⑨⑨⑧泄矢青蛙子吧—萌战无双月见⑨⑨⑧";
             } else {
-                textBlock.Text = "当前列表已选中" + System.Convert.ToString(q.SelectedItems.Count) + "项";
+                textBlock.Text = "当前列表已选中" + System.Convert.ToString(lv.SelectedItems.Count) + "项";
             }
         }
         private void tabControl2_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             tb2 = (string)((TabItem)tabControl2.SelectedItem).Header;
-            string[] a;
-            ListView q;
-            switchtb(out a, out q);
-            if (q.SelectedItems.Count == 0) {
+            string[] used;
+            ListView lv;
+            switchtb(out used, out lv);
+            if (lv.SelectedItems.Count == 0) {
                 textBlock.Text = "⑨⑨⑧泄矢青蛙子吧—萌战无双月见⑨⑨⑧";
             } else {
-                textBlock.Text = "当前列表已选中" + System.Convert.ToString(q.SelectedItems.Count) + "项";
+                textBlock.Text = "当前列表已选中" + System.Convert.ToString(lv.SelectedItems.Count) + "项";
             }
         }
         private void tabControl3_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             tb3 = (string)((TabItem)tabControl3.SelectedItem).Header;
-            string[] a;
-            ListView q;
-            switchtb(out a, out q);
-            if (q.SelectedItems.Count == 0) {
+            string[] used;
+            ListView lv;
+            switchtb(out used, out lv);
+            if (lv.SelectedItems.Count == 0) {
                 textBlock.Text = "⑨⑨⑧泄矢青蛙子吧—萌战无双月见⑨⑨⑧";
             } else {
-                textBlock.Text = "当前列表已选中" + System.Convert.ToString(q.SelectedItems.Count) + "项";
+                textBlock.Text = "当前列表已选中" + System.Convert.ToString(lv.SelectedItems.Count) + "项";
             }
         }
 

@@ -790,13 +790,13 @@ namespace welnolor {
             for (int i = 0; i < charactsnum; i++) {
                 // Convert.ToInt32 turns null into 0 and throws FormatException on text that is not
                 // a whole number.
-                int spta = System.Convert.ToInt32(charactsname[i,1]);
-                int sptb = System.Convert.ToInt32(charactsname[i,2]);
-                int sptc = System.Convert.ToInt32(charactsname[i,3]);
-                int sptd = System.Convert.ToInt32(charactsname[i,4]);
+                int ability1 = System.Convert.ToInt32(charactsname[i,1]);
+                int ability2 = System.Convert.ToInt32(charactsname[i,2]);
+                int ability3 = System.Convert.ToInt32(charactsname[i,3]);
+                int ability4 = System.Convert.ToInt32(charactsname[i,4]);
                 // Index i is passed so that each row reads and later writes its own slot in the
                 // rule data.
-                charactitems.Add(new characts.charact(i,_rulesdata,charactsname[i,0],spta,sptb,sptc,sptd,charactsname[i,5],charactsname[i,6]));
+                charactitems.Add(new characts.charact(i,_rulesdata,charactsname[i,0],ability1,ability2,ability3,ability4,charactsname[i,5],charactsname[i,6]));
             }
             //特技列表绑定数据
             listView_characts0.ItemsSource = charactitems;

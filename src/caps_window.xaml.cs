@@ -340,16 +340,15 @@ namespace welnolor
                 //判断上下界限制
                 if ((txt.Text != "")&&(txt.Text != "-"))
                 {
-                    int upper = 0;
-                    int lower = 0;
+                    int min = 0;
+                    int max = 0;
                     // limit is laid out by dou number, so the row is the box's position in
-                    // txtboxs except for dou16 at position 15, which uses row 16, {0,7}. Here
-                    // upper receives the row's minimum and lower its maximum.
-                    for (int i = 0; i < txtboxs.Count; i++) { if (txt.Equals(txtboxs[i])) { upper = Convert.ToInt32(limit[i < 15 ? i : 16, 0]); lower = Convert.ToInt32(limit[i < 15 ? i : 16, 1]); } }
+                    // txtboxs except for dou16 at position 15, which uses row 16, {0,7}.
+                    for (int i = 0; i < txtboxs.Count; i++) { if (txt.Equals(txtboxs[i])) { min = Convert.ToInt32(limit[i < 15 ? i : 16, 0]); max = Convert.ToInt32(limit[i < 15 ? i : 16, 1]); } }
                     // These two checks clamp the value into [min, max]. For dou13, 2000000 becomes
                     // 1000000.
-                    if (Convert.ToDouble(txt.Text) > lower) { txt.Text = Convert.ToString(lower); }
-                    if (Convert.ToDouble(txt.Text) < upper) { txt.Text = Convert.ToString(upper); }
+                    if (Convert.ToDouble(txt.Text) > max) { txt.Text = Convert.ToString(max); }
+                    if (Convert.ToDouble(txt.Text) < min) { txt.Text = Convert.ToString(min); }
                 }
                 chtxtflg = false;
             }

@@ -201,54 +201,46 @@ namespace welnolor
             //foreach循环显示当前值
             foreach (gridviewitem gv in range)
             {
-                gridviewitem gvo = gv;
                 // Preselection needs an exact match, so a stored 3.0 selects item 3 and a stored
                 // 3.5 selects nothing. Setting SelectedItem here already raises the
                 // SelectionChanged handlers.
-                if (gvo.num == doubles.dou[15]) { dou15.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[15]) { dou15.SelectedItem = gv; }
             }
             dou17.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num== doubles.dou[17]){ dou17.SelectedItem = gvo; }
+                if (gv.num== doubles.dou[17]){ dou17.SelectedItem = gv; }
             }
             // dou17 to dou23 all share the one rangeset list as their items.
             dou18.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num == doubles.dou[18]) { dou18.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[18]) { dou18.SelectedItem = gv; }
             }
             dou19.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num == doubles.dou[19]) { dou19.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[19]) { dou19.SelectedItem = gv; }
             }
             dou20.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num == doubles.dou[20]) { dou20.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[20]) { dou20.SelectedItem = gv; }
             }
             dou21.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num == doubles.dou[21]) { dou21.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[21]) { dou21.SelectedItem = gv; }
             }
             dou22.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num == doubles.dou[22]) { dou22.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[22]) { dou22.SelectedItem = gv; }
             }
             dou23.ItemsSource = rangeset;
             foreach (gridviewitem gv in rangeset)
             {
-                gridviewitem gvo = gv;
-                if (gvo.num == doubles.dou[23]) { dou23.SelectedItem = gvo; }
+                if (gv.num == doubles.dou[23]) { dou23.SelectedItem = gv; }
             }
 
             //布尔量绑定（多选框）
@@ -394,8 +386,7 @@ namespace welnolor
         {
             // This also fires while the constructor preselects dou15, which writes back the same
             // value.
-            double res =Convert.ToDouble( ((gridviewitem)dou15.SelectedItem).num);
-            doubles[15]=res;
+            doubles[15]=Convert.ToDouble( ((gridviewitem)dou15.SelectedItem).num);
         }
 
         private void dou2_SelectionChanged(object sender, SelectionChangedEventArgs e)

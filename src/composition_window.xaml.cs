@@ -67,15 +67,15 @@ namespace welnolor {
 
         public class gridviewitem {
             public gridviewitem(int n, string s) { num = n; name = s; }
-            private int dr;
+            private int _num;
             public int num {
-                get { return dr; }
-                set { dr = value; }
+                get { return _num; }
+                set { _num = value; }
             }
-            private string ds;
+            private string _name;
             public string name {
-                get { return ds; }
-                set { ds = value; }
+                get { return _name; }
+                set { _name = value; }
             }
         }
         private List<gridviewitem> range = new List<gridviewitem>();

@@ -21,10 +21,8 @@ namespace welnolor {
 
             // "[0]" resolves through the boos indexer, so TwoWay writes each checkbox change back
             // into bools.boo.
-            Binding binding0 = new Binding("[0]") { Mode = BindingMode.TwoWay };
-            boo0.SetBinding(CheckBox.IsCheckedProperty, binding0);
-            Binding binding1 = new Binding("[1]") { Mode = BindingMode.TwoWay };
-            boo1.SetBinding(CheckBox.IsCheckedProperty, binding1);
+            boo0.SetBinding(CheckBox.IsCheckedProperty, new Binding("[0]") { Mode = BindingMode.TwoWay });
+            boo1.SetBinding(CheckBox.IsCheckedProperty, new Binding("[1]") { Mode = BindingMode.TwoWay });
             initflg = true;
         }
 

@@ -210,7 +210,7 @@ namespace welnolor{
                     }
                     else if (ch[i] >= '0' && ch[i] <= '9') {
                         cr[j] = ch[i];
-                        j++; ;
+                        j++;
                     }
                 }
                 ch = new char[j];

@@ -390,35 +390,12 @@ namespace welnolor
                 name = names;
                 getdata(_rulesdatas);
             }
-            private PropertyChangedEventHandler pce;
-            /// <summary>
-            /// Combine and Remove build a new delegate, and CompareExchange publishes it only if
-            /// pce still holds prev. Otherwise the loop retries with the value that won, so
-            /// concurrent subscriptions are not lost.
-            /// </summary>
-            public event PropertyChangedEventHandler PropertyChanged
-            {
-                add
-                {
-                    PropertyChangedEventHandler handler = pce;
-                    PropertyChangedEventHandler prev,next;
-                    do {prev=handler;next=(PropertyChangedEventHandler)Delegate.Combine(prev,value);}
-                    while(object.ReferenceEquals(handler=System.Threading.Interlocked.CompareExchange(ref pce, next, prev),prev)==false);
-                }
-                remove
-                {
-                    PropertyChangedEventHandler handler = pce;
-                    PropertyChangedEventHandler prev, next;
-                    do { prev = handler; next = (PropertyChangedEventHandler)Delegate.Remove(prev, value); }
-                    while (object.ReferenceEquals(handler = System.Threading.Interlocked.CompareExchange(ref pce, next, prev), prev) == false);
-                }
-                
-            }
+            public event PropertyChangedEventHandler PropertyChanged;
             public void RaisePropertyChanged(string PropertyName)
             {
-                if (pce!=null)
+                if (PropertyChanged!=null)
                 {
-                    pce(this, new PropertyChangedEventArgs(PropertyName));
+                    PropertyChanged(this, new PropertyChangedEventArgs(PropertyName));
                 }
             }
             public double[] dou = new double[doublenum];
@@ -459,7 +436,7 @@ namespace welnolor
                         {
                             // Codes are compared as doubles, so a non-integer or unlisted code
                             // finds no row and the column shows "".
-                            if ((double)(dou[itemset[index, 1]]) == itemskillset[i, 0]) break;
+                            if (dou[itemset[index, 1]] == itemskillset[i, 0]) break;
                         }
                         if (i >= itemskillset.GetLength(0)) return "";
                         return itemskillname[i];
@@ -472,7 +449,7 @@ namespace welnolor
                         {
                             // A modify value is decoded by the skill code held in the column
                             // before it.
-                            if ((double)(dou[itemset[index - 1, 1]]) == itemskillset[i, 0]) break;
+                            if (dou[itemset[index - 1, 1]] == itemskillset[i, 0]) break;
                         }
                         if (i == itemskillset.GetLength(0)) return "";
                         double x;
@@ -496,7 +473,7 @@ namespace welnolor
                             case 3: x /= 4; break;
                             case 4: x /= 8; break;
                             case 5: x /= 100; break;
-                            case 6: x *= (0x20 / 1); break;
+                            case 6: x *= 0x20; break;
                             case 7: x *= 0x80; break;
                             case 8: x /= 262.144; break;
                             case 9: x = 120 - x / 256; break;

@@ -178,9 +178,8 @@ namespace welnolor
             // Matching compares the int num with the stored double exactly, so a value with no
             // matching entry leaves the box unselected and the stored value unchanged.
             dou0.ItemsSource = _abilitys;
-            foreach (gridviewitem _q in _abilitys)
+            foreach (gridviewitem q in _abilitys)
             {
-                gridviewitem q = _q;
                 if (q.num == doubles.dou[0])
                     dou0.SelectedItem = q;
             }
@@ -188,9 +187,8 @@ namespace welnolor
             // Selecting here also raises dou5_SelectionChanged, which already fills dou2–dou4. The
             // block below repeats that work for the initial state.
             dou5.ItemsSource = _abilitynum;
-            foreach (gridviewitem _y in _abilitynum)
+            foreach (gridviewitem y in _abilitynum)
             {
-                gridviewitem y = _y;
                 if (y.num == doubles.dou[5])
                 {
                     dou5.SelectedItem = y;
@@ -204,27 +202,24 @@ namespace welnolor
             else _extraabilitys = _abilitys;
 
             dou2.ItemsSource = _extraabilitys;
-            foreach (gridviewitem _r in _extraabilitys)
+            foreach (gridviewitem r in _extraabilitys)
             {
-                gridviewitem r = _r;
                 if (r.num == doubles.dou[2])
                 {
                     dou2.SelectedItem = r;
                 }
             }
             dou3.ItemsSource = _extraabilitys;
-            foreach (gridviewitem _t in _extraabilitys)
+            foreach (gridviewitem t in _extraabilitys)
             {
-                gridviewitem t = _t;
                 if (t.num == doubles.dou[3])
                 {
                     dou3.SelectedItem = t;
                 }
             }
             dou4.ItemsSource = _extraabilitys;
-            foreach (gridviewitem _u in _extraabilitys)
+            foreach (gridviewitem u in _extraabilitys)
             {
-                gridviewitem u = _u;
                 if (u.num == doubles.dou[4])
                 {
                     dou4.SelectedItem = u;
@@ -409,27 +404,24 @@ namespace welnolor
             else _extraabilitys = _abilitys;
 
             dou2.ItemsSource = _extraabilitys;
-            foreach (gridviewitem _r in _extraabilitys)
+            foreach (gridviewitem r in _extraabilitys)
             {
-                gridviewitem r = _r;
                 if (r.num == doubles.dou[2])
                 {
                     dou2.SelectedItem = r;
                 }
             }
             dou3.ItemsSource = _extraabilitys;
-            foreach (gridviewitem _t in _extraabilitys)
+            foreach (gridviewitem t in _extraabilitys)
             {
-                gridviewitem t = _t;
                 if (t.num == doubles.dou[3])
                 {
                     dou3.SelectedItem = t;
                 }
             }
             dou4.ItemsSource = _extraabilitys;
-            foreach (gridviewitem _u in _extraabilitys)
+            foreach (gridviewitem u in _extraabilitys)
             {
-                gridviewitem u = _u;
                 if (u.num == doubles.dou[4])
                 {
                     dou4.SelectedItem = u;

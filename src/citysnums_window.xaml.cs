@@ -895,8 +895,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "直接攻击体力";      sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = atthp;
-                foreach (gridviewskillwayitem item in atthp) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in atthp) {
                     // The cast unboxes the decoded value and needs a double. The selection is
                     // non-null here, so the getter returns one. The item is preselected before
                     // SelectionChanged is attached, so preselecting writes nothing back.
@@ -935,8 +934,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "特攻教师属性";      sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = attri0;
-                foreach (gridviewskillwayitem item in attri0) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in attri0) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -946,8 +944,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "普攻教师属性";      sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = attri1;
-                foreach (gridviewskillwayitem item in attri1) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in attri1) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -957,8 +954,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "战法教师属性";      sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = attri2;
-                foreach (gridviewskillwayitem item in attri2) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in attri2) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -968,8 +964,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "异常教师属性";      sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = attri3;
-                foreach (gridviewskillwayitem item in attri3) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in attri3) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -979,8 +974,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "自动战法";      sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = abili;
-                foreach (gridviewskillwayitem item in abili) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in abili) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -1094,8 +1088,7 @@ namespace welnolor {
                 sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = armys;
-                foreach (gridviewskillwayitem item in armys) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in armys) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -1105,8 +1098,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "强制系统";     sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = syss;
-                foreach (gridviewskillwayitem item in syss) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in syss) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);
@@ -1116,8 +1108,7 @@ namespace welnolor {
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;     TextBlock0.Text = "强制特攻";     sp.Children.Add(TextBlock0);
                 ComboBox comboBox0 = new ComboBox();
                 comboBox0.Height = 20;     comboBox0.Width = 80;        comboBox0.DisplayMemberPath = "name";        comboBox0.ItemsSource = attac;
-                foreach (gridviewskillwayitem item in attac) {
-                    gridviewskillwayitem gridw = item;
+                foreach (gridviewskillwayitem gridw in attac) {
                     if (gridw.num == (double)doubles[skilldounum[num]+1]) comboBox0.SelectedItem = gridw;
                 }
                 comboBox0.SelectionChanged += new SelectionChangedEventHandler(skill_SelectionChanged);

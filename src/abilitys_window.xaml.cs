@@ -431,25 +431,25 @@ namespace welnolor
                 char[] arrch = txtbox.Text.ToCharArray();
                 int len0 = 0;
                 int i;
-                int flg = 0;
+                int flag = 0;
                 int j = 0;
                 for (i = s; i < arrch.Length; i++)
                 {
                     if (arrch[i] > 255)
                     {
-                        // Landing exactly on the limit still sets flg, so the text is rebuilt. The
+                        // Landing exactly on the limit still sets flag, so the text is rebuilt. The
                         // i++ keeps the char that filled the budget.
                         if (len0 + 2 <  len) len0 += 2;
                         else if (len0 + 2 == len)
                         {
                             len0 = len;
                             i++;
-                            flg = 1;
+                            flag = 1;
                             break;
                         }
                         else
                         {
-                            flg = 1;
+                            flag = 1;
                             break;
                         }
                     }
@@ -460,12 +460,12 @@ namespace welnolor
                         {
                             len0 = len;
                             i++;
-                            flg = 1;
+                            flag = 1;
                             break;
                         }
                         else
                         {
-                            flg = 1;
+                            flag = 1;
                             break;
                         }
                     }
@@ -475,7 +475,7 @@ namespace welnolor
                 // dropped.
                 j = i - s;
                 i = 0;
-                if (flg == 0)
+                if (flag == 0)
                 {
                     for (i = 0; i < s; i++)
                     {
@@ -486,12 +486,12 @@ namespace welnolor
                             {
                                 len0 = len;
                                 i++;
-                                flg = 1;
+                                flag = 1;
                                 break;
                             }
                             else
                             {
-                                flg = 1;
+                                flag = 1;
                                 break;
                             }
                         }
@@ -502,18 +502,18 @@ namespace welnolor
                             {
                                 len0 = len;
                                 i++;
-                                flg = 1;
+                                flag = 1;
                                 break;
                             }
                             else
                             {
-                                flg = 1;
+                                flag = 1;
                                 break;
                             }
                         }
                     }
                 }
-                if (flg == 1)
+                if (flag == 1)
                 {
                     // The result is the first i chars followed by the j chars from the caret. The
                     // caret is put back at the join.

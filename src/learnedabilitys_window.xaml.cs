@@ -277,7 +277,7 @@ namespace welnolor
                 char[] text_old = textbox.Text.ToCharArray();
                 char[] text_new = new char[text_old.Length];
                 int x = 0;
-                bool flg = false;
+                bool flag = false;
                 for (int a = 0; a < text_old.Length; a++)
                 {
                     if (text_old[a] == '-' && a == 0)
@@ -286,10 +286,10 @@ namespace welnolor
                         x++;
                         continue;
                     }
-                    if (text_old[a] == '.' && x != 0 && flg == false)
+                    if (text_old[a] == '.' && x != 0 && flag == false)
                     {
                         text_new[x] = text_old[a];
-                        flg = true;
+                        flag = true;
                         x++;
                         continue;
                     }

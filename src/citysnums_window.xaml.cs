@@ -1069,18 +1069,18 @@ namespace welnolor {
                 bind.Mode = BindingMode.TwoWay;
                 CheckBox5.SetBinding(CheckBox.IsCheckedProperty, bind);
                 sp.Children.Add(CheckBox5);
-                CheckBox CheckBox0_1 = new CheckBox();
-                CheckBox0_1.Height = 16;         CheckBox0_1.Content = "6" + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 6];
+                CheckBox CheckBox6 = new CheckBox();
+                CheckBox6.Height = 16;         CheckBox6.Content = "6" + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 6];
                 bind = new Binding(("[" + Convert.ToString(doubles.dou.Length + num * 16 + 6) + "]"));
                 bind.Mode = BindingMode.TwoWay;
-                CheckBox0_1.SetBinding(CheckBox.IsCheckedProperty, bind);
-                sp.Children.Add(CheckBox0_1);
-                CheckBox CheckBox1_1 = new CheckBox();
-                CheckBox1_1.Height = 16;         CheckBox1_1.Content = "7" + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 7];
+                CheckBox6.SetBinding(CheckBox.IsCheckedProperty, bind);
+                sp.Children.Add(CheckBox6);
+                CheckBox CheckBox7 = new CheckBox();
+                CheckBox7.Height = 16;         CheckBox7.Content = "7" + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 7];
                 bind = new Binding(("[" + Convert.ToString(doubles.dou.Length + num * 16 + 7) + "]"));
                 bind.Mode = BindingMode.TwoWay;
-                CheckBox1_1.SetBinding(CheckBox.IsCheckedProperty, bind);
-                sp.Children.Add(CheckBox1_1);
+                CheckBox7.SetBinding(CheckBox.IsCheckedProperty, bind);
+                sp.Children.Add(CheckBox7);
             }  else if (gs.offs == 28) {
                 TextBlock TextBlock0 = new TextBlock();
                 TextBlock0.VerticalAlignment = VerticalAlignment.Center;

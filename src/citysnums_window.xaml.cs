@@ -331,17 +331,17 @@ namespace welnolor {
                     // Out-of-range writes are dropped silently.
                     if (index >= dou.Length + skilldounum.Length * 16) return;
                     else if (index >= dou.Length) {
-                        // shui ends up with every bit of the current low 16 bits except the target
+                        // bits ends up with every bit of the current low 16 bits except the target
                         // one. Bits 16 and above of the stored value are lost on any flag write.
                         // Example: setting bit 3 on 0x0005 gives 0x000D, and clearing it gives
                         // 0x0005.
                         int doui = 1;    doui <<= ((index - dou.Length) & 15);
-                        int shui = 65535;    shui ^= doui;   shui &= Convert.ToInt32(dou[skilldounum[(index - dou.Length) >> 4]+1]);
+                        int bits = 65535;    bits ^= doui;   bits &= Convert.ToInt32(dou[skilldounum[(index - dou.Length) >> 4]+1]);
                         // The value comes from CheckBox.IsChecked, and null counts as unchecked.
                         bool? boo = (bool?)value;
                         if (boo == true) doui = 1; else doui = 0;  doui <<= ((index - dou.Length) & 15);
-                        shui = doui | shui;
-                        dou[skilldounum[(index - dou.Length) >> 4]+1] = Convert.ToDouble(shui);
+                        bits = doui | bits;
+                        dou[skilldounum[(index - dou.Length) >> 4]+1] = Convert.ToDouble(bits);
                     } else if (index == 1) {
                         if (cmbboxs[0].SelectedItem == null) return;
                         else {

@@ -338,8 +338,7 @@ namespace welnolor {
                         int doui = 1;    doui <<= ((index - dou.Length) & 15);
                         int bits = 65535;    bits ^= doui;   bits &= Convert.ToInt32(dou[skilldounum[(index - dou.Length) >> 4]+1]);
                         // The value comes from CheckBox.IsChecked, and null counts as unchecked.
-                        bool? boo = (bool?)value;
-                        if (boo == true) doui = 1; else doui = 0;  doui <<= ((index - dou.Length) & 15);
+                        if ((bool?)value == true) doui = 1; else doui = 0;  doui <<= ((index - dou.Length) & 15);
                         bits = doui | bits;
                         dou[skilldounum[(index - dou.Length) >> 4]+1] = Convert.ToDouble(bits);
                     } else if (index == 1) {

@@ -424,7 +424,7 @@ namespace welnolor
             if (chtxtflg == false)
             {
                 TextBox txtbox = sender as TextBox;
-                int s = txtbox.SelectionStart;
+                int selstart = txtbox.SelectionStart;
                 int len = 0;
                 if (txtbox.Equals(str0)) len = 10;
                 else if (txtbox.Equals(str1)) len = 49;
@@ -433,7 +433,7 @@ namespace welnolor
                 int i;
                 int flag = 0;
                 int j = 0;
-                for (i = s; i < arrch.Length; i++)
+                for (i = selstart; i < arrch.Length; i++)
                 {
                     if (arrch[i] > 255)
                     {
@@ -473,11 +473,11 @@ namespace welnolor
                 // j is how many chars from the caret onward fit. If those alone fill the budget,
                 // the second pass is skipped, i stays 0 and everything before the caret is
                 // dropped.
-                j = i - s;
+                j = i - selstart;
                 i = 0;
                 if (flag == 0)
                 {
-                    for (i = 0; i < s; i++)
+                    for (i = 0; i < selstart; i++)
                     {
                         if (arrch[i] > 255)
                         {
@@ -524,7 +524,7 @@ namespace welnolor
                     }
                     for (int k = 0; k < j; k++)
                     {
-                        arr1[k + i] = arrch[k + s];
+                        arr1[k + i] = arrch[k + selstart];
                     }
  
                     // Setting Text raises TextChanged again at once, and chtxtflg makes that

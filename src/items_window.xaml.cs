@@ -314,11 +314,11 @@ namespace welnolor
             TextBox tempbox = sender as TextBox;
             // Digits, a minus at the start and, except in 习得率, one dot after the first position;
             // every other key is refused. Pasted text still reaches the TextChanged filter.
-            if ((int)e.Key >= (int)Key.NumPad0 && (int)e.Key <= (int)Key.NumPad9)
+            if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
             {
                 e.Handled = false;
             }
-            else if ((int)e.Key >= (int)Key.D0 && (int)e.Key <= (int)Key.D9 && e.KeyboardDevice.Modifiers != ModifierKeys.Shift)
+            else if (e.Key >= Key.D0 && e.Key <= Key.D9 && e.KeyboardDevice.Modifiers != ModifierKeys.Shift)
             {
                 e.Handled = false;
             }

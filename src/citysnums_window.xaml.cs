@@ -1226,7 +1226,6 @@ namespace welnolor {
                 int charslen = 0;
                 int a = 0, lena = 0;
                 int flag = 0;
-                int flag1 = 0;
                 a = selstart;
                 for (; a < chars.Length; a++) {
                     if (chars[a] > 255) {

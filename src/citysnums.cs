@@ -261,7 +261,7 @@ namespace welnolor
                             case 1: ans = Convert.ToDouble(Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff); break;
                             // Sign-extends the low 16 bits: 65528 (0xFFF8) is shifted up, then
                             // arithmetically shifted back down, and becomes -8. 32767 stays 32767.
-                            case 2: int alsans = Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff; alsans <<= 16; alsans >>= 16; ans = Convert.ToDouble(alsans); break;
+                            case 2: int ii = Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff; ii <<= 16; ii >>= 16; ans = Convert.ToDouble(ii); break;
                             default: ans = 0.0; break;
                         }
                         // Scales the raw number to the displayed unit; codes not listed leave it
@@ -313,16 +313,16 @@ namespace welnolor
                         // and concatenate as empty text.
                         if (citysnums.citysnumskillname[i] == "致伤捕缚等")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[5];
-                            if ((uinnt & 4) != 0) itestxts[0] = "|致伤无效|";
-                            if ((uinnt & 8) != 0) itestxts[1] = "|捕缚无效|";
-                            if ((uinnt & 48) != 0) itestxts[2] = "|直接攻击体力" +
-                                Convert.ToString(((uinnt & 48) >> 4))
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[5];
+                            if ((bits & 4) != 0) ss[0] = "|致伤无效|";
+                            if ((bits & 8) != 0) ss[1] = "|捕缚无效|";
+                            if ((bits & 48) != 0) ss[2] = "|直接攻击体力" +
+                                Convert.ToString(((bits & 48) >> 4))
                                 + "|";
-                            if ((uinnt & 64) != 0) itestxts[3] = "|体力下降无效|";
-                            if ((uinnt & 128) != 0) itestxts[4] = "|自动归阵（hasBUG）|";
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4];
+                            if ((bits & 64) != 0) ss[3] = "|体力下降无效|";
+                            if ((bits & 128) != 0) ss[4] = "|自动归阵（hasBUG）|";
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4];
                         }
                         if (citysnums.citysnumskillname[i] == "教师特攻增加类" ||
                             citysnums.citysnumskillname[i] == "教师普攻增加类" ||
@@ -331,9 +331,9 @@ namespace welnolor
                         {
                             // Only the low two bits are kept, which index the four names in
                             // attributes.
-                            uint uinnt = Convert.ToUInt32(ans);
-                            uinnt &= 3;
-                            return citysnums.attributes[uinnt];
+                            uint bits = Convert.ToUInt32(ans);
+                            bits &= 3;
+                            return citysnums.attributes[bits];
 
                         }
                         // The low 10 bits index MainWindow.mw.abilitysname, and a blank name falls
@@ -341,39 +341,39 @@ namespace welnolor
                         // empty text.
                         if (citysnums.citysnumskillname[i] == "自动战法号")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[4];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[4];
+                            if (bits != 0)
                             {
-                                if (MainWindow.mw.abilitysname[uinnt & 1023] == "") itestxts[0] = "|战法号" + Convert.ToString(uinnt & 1023) + "|";
+                                if (MainWindow.mw.abilitysname[bits & 1023] == "") ss[0] = "|战法号" + Convert.ToString(bits & 1023) + "|";
                                 else
-                                    itestxts[0] = "|" + MainWindow.mw.abilitysname[uinnt & 1023] + "|";
-                                if ((uinnt & 1024) != 0) itestxts[1] = "|有战法图|";
+                                    ss[0] = "|" + MainWindow.mw.abilitysname[bits & 1023] + "|";
+                                if ((bits & 1024) != 0) ss[1] = "|有战法图|";
                                 else
-                                    itestxts[1] = "|无战法图|";
-                                if ((uinnt & 2048) != 0) itestxts[2] = "|有信息条|";
+                                    ss[1] = "|无战法图|";
+                                if ((bits & 2048) != 0) ss[2] = "|有信息条|";
                                 else
-                                    itestxts[2] = "|无信息条|";
-                                if ((uinnt & 4096) != 0) itestxts[3] = "|敌人发动|";
+                                    ss[2] = "|无信息条|";
+                                if ((bits & 4096) != 0) ss[3] = "|敌人发动|";
                                 else
-                                    itestxts[3] = "|自己发动|";
+                                    ss[3] = "|自己发动|";
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3];
+                            return ss[0] + ss[1] + ss[2] + ss[3];
                         }
                         // Five stage flags, bit 0 to bit 4; 0 shows as empty text.
                         if (citysnums.citysnumskillname[i] == "战法触发延时阶段号")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[5];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[5];
+                            if (bits != 0)
                             {
-                                if ((uinnt & 1) != 0) itestxts[0] = "|原战法|";
-                                if ((uinnt & 2) != 0) itestxts[1] = "|连锁1|";
-                                if ((uinnt & 4) != 0) itestxts[2] = "|连锁2|";
-                                if ((uinnt & 8) != 0) itestxts[3] = "|连锁3|";
-                                if ((uinnt & 16) != 0) itestxts[4] = "|自动战法|";
+                                if ((bits & 1) != 0) ss[0] = "|原战法|";
+                                if ((bits & 2) != 0) ss[1] = "|连锁1|";
+                                if ((bits & 4) != 0) ss[2] = "|连锁2|";
+                                if ((bits & 8) != 0) ss[3] = "|连锁3|";
+                                if ((bits & 16) != 0) ss[4] = "|自动战法|";
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4];
                         }
                         // The six delay fields each decode 8 bits, one name per set bit. They look
                         // up MainWindow.mw.lastskillsname from a base of 0, 8, 16, 24, 32 or 40,
@@ -381,93 +381,93 @@ namespace welnolor
                         // name 18, and a blank name falls back to the number.
                         if (citysnums.citysnumskillname[i] == "普攻对己延时")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[8];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[8];
+                            if (bits != 0)
                             {
-                                for (int itmn = 0; itmn < 8; itmn++)
-                                    if ((uinnt & (1 << itmn)) != 0)
+                                for (int k = 0; k < 8; k++)
+                                    if ((bits & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[(itmn)] != "") itestxts[itmn] = "|" + MainWindow.mw.lastskillsname[(itmn)] + "|";
-                                        else itestxts[itmn] = "|" + Convert.ToString(itmn) + "|";
+                                        if (MainWindow.mw.lastskillsname[(k)] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[(k)] + "|";
+                                        else ss[k] = "|" + Convert.ToString(k) + "|";
                                     }
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4] + itestxts[5] + itestxts[6] + itestxts[7];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
                         }
                         if (citysnums.citysnumskillname[i] == "普攻对敌延时")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[8];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[8];
+                            if (bits != 0)
                             {
-                                for (int itmn = 0; itmn < 8; itmn++)
-                                    if ((uinnt & (1 << itmn)) != 0)
+                                for (int k = 0; k < 8; k++)
+                                    if ((bits & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[(itmn + 8)] != "") itestxts[itmn] = "|" + MainWindow.mw.lastskillsname[(itmn + 8)] + "|";
-                                        else itestxts[itmn] = "|" + Convert.ToString(itmn + 8) + "|";
+                                        if (MainWindow.mw.lastskillsname[(k + 8)] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[(k + 8)] + "|";
+                                        else ss[k] = "|" + Convert.ToString(k + 8) + "|";
                                     }
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4] + itestxts[5] + itestxts[6] + itestxts[7];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
                         }
                         if (citysnums.citysnumskillname[i] == "特攻对己延时")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[8];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[8];
+                            if (bits != 0)
                             {
-                                for (int itmn = 0; itmn < 8; itmn++)
-                                    if ((uinnt & (1 << itmn)) != 0)
+                                for (int k = 0; k < 8; k++)
+                                    if ((bits & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[(itmn + 16)] != "") itestxts[itmn] = "|" + MainWindow.mw.lastskillsname[(itmn + 16)] + "|";
-                                        else itestxts[itmn] = "|" + Convert.ToString(itmn + 16) + "|";
+                                        if (MainWindow.mw.lastskillsname[(k + 16)] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[(k + 16)] + "|";
+                                        else ss[k] = "|" + Convert.ToString(k + 16) + "|";
                                     }
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4] + itestxts[5] + itestxts[6] + itestxts[7];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
                         }
                         if (citysnums.citysnumskillname[i] == "特攻对敌延时")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[8];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[8];
+                            if (bits != 0)
                             {
-                                for (int itmn = 0; itmn < 8; itmn++)
-                                    if ((uinnt & (1 << itmn)) != 0)
+                                for (int k = 0; k < 8; k++)
+                                    if ((bits & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[(itmn + 24)] != "") itestxts[itmn] = "|" + MainWindow.mw.lastskillsname[(itmn + 24)] + "|";
-                                        else itestxts[itmn] = "|" + Convert.ToString(itmn + 24) + "|";
+                                        if (MainWindow.mw.lastskillsname[(k + 24)] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[(k + 24)] + "|";
+                                        else ss[k] = "|" + Convert.ToString(k + 24) + "|";
                                     }
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4] + itestxts[5] + itestxts[6] + itestxts[7];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
                         }
                         if (citysnums.citysnumskillname[i] == "战法对己延时")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[8];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[8];
+                            if (bits != 0)
                             {
-                                for (int itmn = 0; itmn < 8; itmn++)
-                                    if ((uinnt & (1 << itmn)) != 0)
+                                for (int k = 0; k < 8; k++)
+                                    if ((bits & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[(itmn + 32)] != "") itestxts[itmn] = "|" + MainWindow.mw.lastskillsname[(itmn + 32)] + "|";
-                                        else itestxts[itmn] = "|" + Convert.ToString(itmn + 32) + "|";
+                                        if (MainWindow.mw.lastskillsname[(k + 32)] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[(k + 32)] + "|";
+                                        else ss[k] = "|" + Convert.ToString(k + 32) + "|";
                                     }
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4] + itestxts[5] + itestxts[6] + itestxts[7];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
                         }
                         if (citysnums.citysnumskillname[i] == "战法对敌延时")
                         {
-                            int uinnt = Convert.ToInt32(ans);
-                            string[] itestxts = new string[8];
-                            if (uinnt != 0)
+                            int bits = Convert.ToInt32(ans);
+                            string[] ss = new string[8];
+                            if (bits != 0)
                             {
-                                for (int itmn = 0; itmn < 8; itmn++)
-                                    if ((uinnt & (1 << itmn)) != 0)
+                                for (int k = 0; k < 8; k++)
+                                    if ((bits & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[(itmn + 40)] != "") itestxts[itmn] = "|" + MainWindow.mw.lastskillsname[(itmn + 40)] + "|";
-                                        else itestxts[itmn] = "|" + Convert.ToString(itmn + 40) + "|";
+                                        if (MainWindow.mw.lastskillsname[(k + 40)] != "") ss[k] = "|" + MainWindow.mw.lastskillsname[(k + 40)] + "|";
+                                        else ss[k] = "|" + Convert.ToString(k + 40) + "|";
                                     }
                             }
-                            return itestxts[0] + itestxts[1] + itestxts[2] + itestxts[3] + itestxts[4] + itestxts[5] + itestxts[6] + itestxts[7];
+                            return ss[0] + ss[1] + ss[2] + ss[3] + ss[4] + ss[5] + ss[6] + ss[7];
                         }
                         // A value past the end of the list shows as empty text.
                         if (citysnums.citysnumskillname[i] == "强制兵种")
@@ -500,7 +500,7 @@ namespace welnolor
                         if (i == citysnums.citysnumskillset.GetLength(0)) return ans;
                         switch (citysnums.citysnumskillset[i, 1])
                         {
-                            case 0: int alsans = Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff; alsans <<= 16; alsans >>= 16; ans = Convert.ToDouble(alsans); break;
+                            case 0: int ii = Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff; ii <<= 16; ii >>= 16; ans = Convert.ToDouble(ii); break;
                             case 1: int btemsns = Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff; btemsns <<= 16; btemsns >>= 16; ans = Convert.ToDouble(btemsns); break;
                             case 2: int ctemsns = Convert.ToInt32(dou[citysnums.citysnumset[index, 1]]) & 0xffff; ctemsns <<= 16; ctemsns >>= 16; ans = Convert.ToDouble(ctemsns); break;
                             default: ans = 0.0; break;

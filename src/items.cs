@@ -571,11 +571,11 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 0;
-                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
+                                int k = 0;
+                                for (; k < 8; k++) if ((y & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[xx] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx] + "|";
-                                        else s[xx] = "|" + Convert.ToString(xx) + "|";
+                                        if (MainWindow.mw.lastskillsname[k] != "") s[k] = "|" + MainWindow.mw.lastskillsname[k] + "|";
+                                        else s[k] = "|" + Convert.ToString(k) + "|";
                                     }
                             }
                             return s[0]+s[1]+s[2]+s[3]+s[4]+s[5]+s[6]+s[7];
@@ -587,11 +587,11 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 0;
-                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
+                                int k = 0;
+                                for (; k < 8; k++) if ((y & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[xx+8] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+8] + "|";
-                                        else s[xx] = "|" + Convert.ToString(xx+8) + "|";
+                                        if (MainWindow.mw.lastskillsname[k+8] != "") s[k] = "|" + MainWindow.mw.lastskillsname[k+8] + "|";
+                                        else s[k] = "|" + Convert.ToString(k+8) + "|";
                                     }
                             }
                             return s[0] + s[1] + s[2] + s[3] + s[4] + s[5] + s[6] + s[7];
@@ -602,11 +602,11 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 0;
-                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
+                                int k = 0;
+                                for (; k < 8; k++) if ((y & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[xx+16] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+16] + "|";
-                                        else s[xx] = "|" + Convert.ToString(xx+16) + "|";
+                                        if (MainWindow.mw.lastskillsname[k+16] != "") s[k] = "|" + MainWindow.mw.lastskillsname[k+16] + "|";
+                                        else s[k] = "|" + Convert.ToString(k+16) + "|";
                                     }
                             }
                             return s[0] + s[1] + s[2] + s[3] + s[4] + s[5] + s[6] + s[7];
@@ -617,11 +617,11 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 0;
-                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
+                                int k = 0;
+                                for (; k < 8; k++) if ((y & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[xx+24] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+24] + "|";
-                                        else s[xx] = "|" + Convert.ToString(xx+24) + "|";
+                                        if (MainWindow.mw.lastskillsname[k+24] != "") s[k] = "|" + MainWindow.mw.lastskillsname[k+24] + "|";
+                                        else s[k] = "|" + Convert.ToString(k+24) + "|";
                                     }
                             }
                             return s[0] + s[1] + s[2] + s[3] + s[4] + s[5] + s[6] + s[7];
@@ -632,11 +632,11 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 0;
-                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
+                                int k = 0;
+                                for (; k < 8; k++) if ((y & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[xx+32] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+32] + "|";
-                                        else s[xx] = "|" + Convert.ToString(xx+32) + "|";
+                                        if (MainWindow.mw.lastskillsname[k+32] != "") s[k] = "|" + MainWindow.mw.lastskillsname[k+32] + "|";
+                                        else s[k] = "|" + Convert.ToString(k+32) + "|";
                                     }
                             }
                             return s[0] + s[1] + s[2] + s[3] + s[4] + s[5] + s[6] + s[7];
@@ -647,11 +647,11 @@ namespace welnolor
                             string[] s = new string[8];
                             if (y != 0)
                             {
-                                int xx = 0;
-                                for (; xx < 8; xx++) if ((y & (1 << xx)) != 0)
+                                int k = 0;
+                                for (; k < 8; k++) if ((y & (1 << k)) != 0)
                                     {
-                                        if (MainWindow.mw.lastskillsname[xx+40] != "") s[xx] = "|" + MainWindow.mw.lastskillsname[xx+40] + "|";
-                                        else s[xx] = "|" + Convert.ToString(xx+40) + "|";
+                                        if (MainWindow.mw.lastskillsname[k+40] != "") s[k] = "|" + MainWindow.mw.lastskillsname[k+40] + "|";
+                                        else s[k] = "|" + Convert.ToString(k+40) + "|";
                                     }
                             }
                             return s[0] + s[1] + s[2] + s[3] + s[4] + s[5] + s[6] + s[7];

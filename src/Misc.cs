@@ -529,26 +529,26 @@ namespace welnolor
         /// 1 gives "abc" and num 2 gives "def". A missing or empty field, or a null input, gives
         /// "".
         /// </summary>
-        public string getstring(string inputer, int num)
+        public string getstring(string line, int num)
         {
-            if (inputer == null) return "";
+            if (line == null) return "";
             int from = 0;
             while (num > 0)
             {
-                from = inputer.IndexOf("\t", from) + 1;
+                from = line.IndexOf("\t", from) + 1;
                 if (from <= 0) return "";
                 num--;
             }
-            int cuting = from;
-            from = inputer.IndexOf("\t", from) + 1;
+            int start = from;
+            from = line.IndexOf("\t", from) + 1;
             // The last field runs to the end of the line; any other field's length stops before
             // the next tab.
             if (from <= 0)
-                from = inputer.Length - cuting;
+                from = line.Length - start;
             else
-                from = from - cuting - 1;
+                from = from - start - 1;
             if (from <= 0) return "";
-            return inputer.Substring(cuting, from);
+            return line.Substring(start, from);
 
         }
     }

@@ -1511,7 +1511,6 @@ namespace welnolor
 							// the bits outside their field.
 							double mar = dou[index];
 							double vas = Convert.ToDouble(value);
-							double ins = 0;
 							// Scales back to the stored integer. Convert.ToInt32 below rounds to
 							// the nearest integer, so values that don't divide evenly are lost.
 							// With change 6, entering 100 stores 100 / 32 = 3.125 → 3, which reads

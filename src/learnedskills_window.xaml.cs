@@ -1159,7 +1159,6 @@ namespace welnolor
                 char[] templist = tempbox.Text.ToCharArray();
                 int strlen = 0;
                 int breakcount = 0;
-                int shiftstr = 0;
                 int afterstr = 0;
                 int i = tempindex;
                 // Text from the caret onward is counted first, so existing text after the caret is

@@ -1002,11 +1002,11 @@ namespace welnolor
 		private void textBox_dou_KeyDown(object sender, KeyEventArgs e)
 		{
 			TextBox txb = sender as TextBox;
-			if ((int)e.Key >= (int)Key.NumPad0 && (int)e.Key <= (int)Key.NumPad9)//小键盘0 - 9
+			if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)//小键盘0 - 9
 			{
 				e.Handled = false;
 			}
-			else if ((int)e.Key >= (int)Key.D0 && (int)e.Key <= (int)Key.D9 && e.KeyboardDevice.Modifiers != ModifierKeys.Shift)//主键盘0 - 9
+			else if (e.Key >= Key.D0 && e.Key <= Key.D9 && e.KeyboardDevice.Modifiers != ModifierKeys.Shift)//主键盘0 - 9
 			{
 				e.Handled = false;
 			}

@@ -1281,12 +1281,12 @@ namespace welnolor
             // Digit keys are allowed except with Shift alone. Text that arrives without a key
             // press, such as a paste from the context menu, bypasses this check, and the
             // TextChanged handlers filter it again.
-            if ((int)e.Key >= (int)Key.NumPad0 && (int)e.Key <= (int)Key.NumPad9)
+            if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
             {
                 e.Handled = false;
             }
             else
-            if ((int)e.Key >= (int)Key.D0 && (int)e.Key <= (int)Key.D9 && e.KeyboardDevice.Modifiers != ModifierKeys.Shift)
+            if (e.Key >= Key.D0 && e.Key <= Key.D9 && e.KeyboardDevice.Modifiers != ModifierKeys.Shift)
             {
                 e.Handled = false;
             }

@@ -162,7 +162,7 @@ namespace welnolor
 			txtboxs.Add(dou1);
 			txtboxs.Add(dou2);
 			txtboxs.Add(dou3);
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < txtboxs.Count; i++)
 			{
 				txtboxs[i].ToolTip = Convert.ToString(limit[i, 0]) + "—" + Convert.ToString(limit[i, 1]);
 				txtboxs[i].TextChanged += textBox_dou_TextChanged;

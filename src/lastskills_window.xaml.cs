@@ -1510,7 +1510,7 @@ namespace welnolor
 							// mar is the previously stored word. Only 100 and 101 use it, to keep
 							// the bits outside their field.
 							double mar = dou[index];
-							double vas = Convert.ToDouble(value);
+							double val = Convert.ToDouble(value);
 							// Scales back to the stored integer. Convert.ToInt32 below rounds to
 							// the nearest integer, so values that don't divide evenly are lost.
 							// With change 6, entering 100 stores 100 / 32 = 3.125 → 3, which reads
@@ -1518,88 +1518,88 @@ namespace welnolor
 							switch (gi.change)
 							{
 								case 2:
-									vas *= 2;
+									val *= 2;
 									break;
 								case 3:
-									vas *= 4;
+									val *= 4;
 									break;
 								case 4:
-									vas *= 8;
+									val *= 8;
 									break;
 								case 5:
-									vas *= 100;
+									val *= 100;
 									break;
 								case 6:
-									vas /= 32;
+									val /= 32;
 									break;
 								case 7:
-									vas /= 128;
+									val /= 128;
 									break;
 								case 8:
-									vas *= 262.144;
+									val *= 262.144;
 									break;
 								case 9:
-									vas = -(vas) * 256;
+									val = -(val) * 256;
 									break;
 								case 10:
-									vas *= 16;
+									val *= 16;
 									break;
 								case 11:
-									vas *= 256;
+									val *= 256;
 									break;
 								case 12:
-									vas *= 10;
+									val *= 10;
 									break;
 								case 13:
-									vas = -vas;
+									val = -val;
 									break;
 								case 14:
-									vas /= 25;
+									val /= 25;
 									break;
 
 								// 23, 24, 25 and 28 clamp to their field and add 128. The getter's
 								// mask removes that again, so 5 under 23 is stored as 133.
 								case 23:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 31);
-									if (vas > 17)
-										vas = 17;
-									vas += 128;
+									val = Convert.ToDouble(Convert.ToInt32(val) & 31);
+									if (val > 17)
+										val = 17;
+									val += 128;
 									break;
 								case 24:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 3);
-									if (vas > 2)
-										vas = 2;
-									vas += 128;
+									val = Convert.ToDouble(Convert.ToInt32(val) & 3);
+									if (val > 2)
+										val = 2;
+									val += 128;
 									break;
 								case 25:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 7);
-									if (vas > 7)
-										vas = 7;
-									vas += 128;
+									val = Convert.ToDouble(Convert.ToInt32(val) & 7);
+									if (val > 7)
+										val = 7;
+									val += 128;
 									break;
 								case 26:
-									vas = -vas;
+									val = -val;
 									break;
 								case 27:
-									vas = -vas * 256;
+									val = -val * 256;
 									break;
 								case 28:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 3);
-									vas += 128;
+									val = Convert.ToDouble(Convert.ToInt32(val) & 3);
+									val += 128;
 									break;
 								case 29:
-									vas *=  8;
+									val *=  8;
 									break;
 								case 100:
 									// 64512 is 0xFC00. Bits 10 to 15 of the old word are kept,
 									// which is where skill 78's checkboxes (bits 10, 11 and 12)
 									// live.
-									vas = Convert.ToDouble((Convert.ToInt32(vas) & 1023) | (Convert.ToInt32(mar) & 64512));
+									val = Convert.ToDouble((Convert.ToInt32(val) & 1023) | (Convert.ToInt32(mar) & 64512));
 									break;
 								case 101:
 									// 0xffcf clears only bits 4 and 5, so skill 54's flags at bits
 									// 2, 3, 6 and 7 survive a level change.
-									vas = Convert.ToDouble(((Convert.ToInt32(vas) & 3) << 4) | (Convert.ToInt32(mar) & 0xffcf));
+									val = Convert.ToDouble(((Convert.ToInt32(val) & 3) << 4) | (Convert.ToInt32(mar) & 0xffcf));
 									break;
 
 								case 15:
@@ -1625,19 +1625,19 @@ namespace welnolor
 							{
 
 								case 0:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 65535);
+									val = Convert.ToDouble(Convert.ToInt32(val) & 65535);
 									break;
 								case 1:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 65535);
+									val = Convert.ToDouble(Convert.ToInt32(val) & 65535);
 									break;
 								case 2:
-									vas = Convert.ToDouble(Convert.ToInt32(vas) & 65535);
+									val = Convert.ToDouble(Convert.ToInt32(val) & 65535);
 									break;
 								default:
-									vas = 0;
+									val = 0;
 									break;
 							}
-							dou[index] = vas;
+							dou[index] = val;
 						}
 					}
 				}

@@ -1564,90 +1564,90 @@ namespace welnolor
                     // have a selection before a value is written.
                     gridviewskillitem tempgvsi = (gridviewskillitem)cmbboxs[i].SelectedItem;//语句简写
                     double realvalue = dou[index];//读取数据用的缓存接口，参考读取表格模块
-                    double doubles = Convert.ToDouble(value);
+                    double val = Convert.ToDouble(value);
                     switch (tempgvsi.change)//获得该数据显示时的方式
                     {
                         // Display scaling comes first and the width mask second, the reverse of
                         // the getter.
                         case 2:
-                            doubles *= 2;
+                            val *= 2;
                             break;
                         case 3:
-                            doubles *= 4;
+                            val *= 4;
                             break;
                         case 4:
-                            doubles *= 8;
+                            val *= 8;
                             break;
                         case 5:
-                            doubles *= 100;
+                            val *= 100;
                             break;
                         case 6:
-                            doubles /= 32;
+                            val /= 32;
                             break;
                         case 7:
-                            doubles /= 128;
+                            val /= 128;
                             break;
                         case 8:
-                            doubles *= (1 << 18) / 1000.0;
+                            val *= (1 << 18) / 1000.0;
                             break;
                         case 9:
-                            doubles = (120 - doubles) * 256;
+                            val = (120 - val) * 256;
                             break;
                         case 10:
-                            doubles *= 16;
+                            val *= 16;
                             break;
                         case 11:
-                            doubles *= 256;
+                            val *= 256;
                             break;
                         case 12:
-                            doubles *= 10;
+                            val *= 10;
                             break;
                         case 13:
-                            doubles = 30000 - doubles;
+                            val = 30000 - val;
                             break;
                         case 14:
-                            doubles /= 25;
+                            val /= 25;
                             break;
                         case 22:
-                            doubles++; //继续
+                            val++; //继续
                             break;
                         case 23:
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0x1f);
-                            if (doubles > 17) doubles = 17;
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0x1f);
+                            if (val > 17) val = 17;
                             // Bit 7 is set on every write for cases 23, 24, 25 and 28. A display
                             // of 5 under case 23 stores 133, and the getter reads it back as 5.
-                            doubles += 128;
+                            val += 128;
                             break;
                         case 24:
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0x3);
-                            if (doubles > 2) doubles = 2;
-                            doubles += 128;
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0x3);
+                            if (val > 2) val = 2;
+                            val += 128;
                             break;
                         case 25:
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0x7);
-                            if (doubles > 7) doubles = 7;
-                            doubles += 128;
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0x7);
+                            if (val > 7) val = 7;
+                            val += 128;
                             break;
                         case 26:
-                            doubles = -doubles;
+                            val = -val;
                             break;
                         case 27:
-                            doubles = -doubles * 256;
+                            val = -val * 256;
                             break;
                         case 28:
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 3);
-                            doubles += 128;
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 3);
+                            val += 128;
                             break;
                         case 29:
-                            doubles *= 8;
+                            val *= 8;
                             break;
                         case 100:
                             //特攻间隔
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0x3ff | Convert.ToInt32(realvalue) & 0xfc00);
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0x3ff | Convert.ToInt32(realvalue) & 0xfc00);
                             break;
                         case 101:
                             //无视障碍
-                            doubles = Convert.ToDouble(((Convert.ToInt32(doubles) & 3) << 4) | Convert.ToInt32(realvalue) & 0xffcf);
+                            val = Convert.ToDouble(((Convert.ToInt32(val) & 3) << 4) | Convert.ToInt32(realvalue) & 0xffcf);
                             break;
                         case 15:
                             break;
@@ -1672,22 +1672,22 @@ namespace welnolor
                             // the even neighbour. Under change 6, a display of 100 becomes 3.125,
                             // which stores 3 and reads back as 96. Under change 0, a display of
                             // 2.5 stores 2.
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0xFF);
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0xFF);
                             break;
                         case 1:
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0xFFFF);
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0xFFFF);
                             break;
                         case 2:
                             // A negative number keeps only its low 16 bits: -8 stores 65528, which
                             // case 2 in the getter turns back into -8.
-                            doubles = Convert.ToDouble(Convert.ToInt32(doubles) & 0xFFFF);
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0xFFFF);
                             break;
                         default:
                             // Any width code other than 0, 1 or 2 stores 0.
-                            doubles = 0;
+                            val = 0;
                             break;
                     }
-                    dou[index] = doubles;
+                    dou[index] = val;
                     return;
                 }
             }

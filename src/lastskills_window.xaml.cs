@@ -1507,9 +1507,9 @@ namespace welnolor
 							// Precondition: the slot's combo box has a selection. The getter's
 							// null case has no counterpart here.
 							gridviewskillitem gi = (gridviewskillitem)cmbboxs[i].SelectedItem;
-							// mar is the previously stored word. Only 100 and 101 use it, to keep
+							// old is the previously stored word. Only 100 and 101 use it, to keep
 							// the bits outside their field.
-							double mar = dou[index];
+							double old = dou[index];
 							double val = Convert.ToDouble(value);
 							// Scales back to the stored integer. Convert.ToInt32 below rounds to
 							// the nearest integer, so values that don't divide evenly are lost.
@@ -1594,12 +1594,12 @@ namespace welnolor
 									// 64512 is 0xFC00. Bits 10 to 15 of the old word are kept,
 									// which is where skill 78's checkboxes (bits 10, 11 and 12)
 									// live.
-									val = Convert.ToDouble((Convert.ToInt32(val) & 1023) | (Convert.ToInt32(mar) & 64512));
+									val = Convert.ToDouble((Convert.ToInt32(val) & 1023) | (Convert.ToInt32(old) & 64512));
 									break;
 								case 101:
 									// 0xffcf clears only bits 4 and 5, so skill 54's flags at bits
 									// 2, 3, 6 and 7 survive a level change.
-									val = Convert.ToDouble(((Convert.ToInt32(val) & 3) << 4) | (Convert.ToInt32(mar) & 0xffcf));
+									val = Convert.ToDouble(((Convert.ToInt32(val) & 3) << 4) | (Convert.ToInt32(old) & 0xffcf));
 									break;
 
 								case 15:

@@ -1563,7 +1563,7 @@ namespace welnolor
                     // The selected type decides how the value is encoded, so the slot's combo must
                     // have a selection before a value is written.
                     gridviewskillitem tempgvsi = (gridviewskillitem)cmbboxs[i].SelectedItem;//语句简写
-                    double realvalue = dou[index];//读取数据用的缓存接口，参考读取表格模块
+                    double old = dou[index];//读取数据用的缓存接口，参考读取表格模块
                     double val = Convert.ToDouble(value);
                     switch (tempgvsi.change)//获得该数据显示时的方式
                     {
@@ -1643,11 +1643,11 @@ namespace welnolor
                             break;
                         case 100:
                             //特攻间隔
-                            val = Convert.ToDouble(Convert.ToInt32(val) & 0x3ff | Convert.ToInt32(realvalue) & 0xfc00);
+                            val = Convert.ToDouble(Convert.ToInt32(val) & 0x3ff | Convert.ToInt32(old) & 0xfc00);
                             break;
                         case 101:
                             //无视障碍
-                            val = Convert.ToDouble(((Convert.ToInt32(val) & 3) << 4) | Convert.ToInt32(realvalue) & 0xffcf);
+                            val = Convert.ToDouble(((Convert.ToInt32(val) & 3) << 4) | Convert.ToInt32(old) & 0xffcf);
                             break;
                         case 15:
                             break;

@@ -1530,18 +1530,18 @@ namespace welnolor
                     // above 15 are dropped by the 0xffff mask.
                     if (index >= dou.Length)
                     {
-                        int tempint = 1;//代表保存bool数据的方式
-                        int tempint2 = 0xffff;
-                        tempint <<= (index - dou.Length) & 0xf;//左移位数
+                        int bit = 1;//代表保存bool数据的方式
+                        int low = 0xffff;
+                        bit <<= (index - dou.Length) & 0xf;//左移位数
                         // This clears the target bit. With dou[3] = 0xB0, setting bit 2 gives
                         // (0xFFFB & 0xB0) | 4 = 0xB4.
-                        tempint2 ^= tempint;//反掩码
-                        tempint2 &= Convert.ToInt32(dou[skilldounum[(index - dou.Length) >> 4] + 1]);//原数据
+                        low ^= bit;//反掩码
+                        low &= Convert.ToInt32(dou[skilldounum[(index - dou.Length) >> 4] + 1]);//原数据
                         // A null or false value clears the bit. Only true sets it.
-                        tempint = ((Nullable<bool>)value == true) ? 1 : 0;//新数据
-                        tempint <<= (index - dou.Length) & 0xf;//左移位数
-                        tempint2 = tempint | tempint2;//或操作
-                        dou[skilldounum[(index - dou.Length) >> 4] + 1] = Convert.ToDouble(tempint2);//搬运数据
+                        bit = ((Nullable<bool>)value == true) ? 1 : 0;//新数据
+                        bit <<= (index - dou.Length) & 0xf;//左移位数
+                        low = bit | low;//或操作
+                        dou[skilldounum[(index - dou.Length) >> 4] + 1] = Convert.ToDouble(low);//搬运数据
                         return;
                     }
                     //以下代表常规映射值修改方式

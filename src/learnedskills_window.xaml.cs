@@ -951,14 +951,14 @@ namespace welnolor
                 // "4095" for rows with ±4095.
                 if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
-                    int tempin = tempskill.min, templa = tempskill.max;
-                    if (Convert.ToDouble(tempbox.Text) > templa)
+                    int min = tempskill.min, max = tempskill.max;
+                    if (Convert.ToDouble(tempbox.Text) > max)
                     {
-                        tempbox.Text = Convert.ToString(templa);
+                        tempbox.Text = Convert.ToString(max);
                     }
-                    if (Convert.ToDouble(tempbox.Text) < tempin)
+                    if (Convert.ToDouble(tempbox.Text) < min)
                     {
-                        tempbox.Text = Convert.ToString(tempin);
+                        tempbox.Text = Convert.ToString(min);
                     }
                 }
                 chtxtflg = false;
@@ -1009,14 +1009,14 @@ namespace welnolor
                 tempbox.Text = new string(getchar);
                 if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
-                    int tempin = tempskill.min, templa = tempskill.max;
-                    if (Convert.ToDouble(tempbox.Text) > templa)
+                    int min = tempskill.min, max = tempskill.max;
+                    if (Convert.ToDouble(tempbox.Text) > max)
                     {
-                        tempbox.Text = Convert.ToString(templa);
+                        tempbox.Text = Convert.ToString(max);
                     }
-                    if (Convert.ToDouble(tempbox.Text) < tempin)
+                    if (Convert.ToDouble(tempbox.Text) < min)
                     {
-                        tempbox.Text = Convert.ToString(tempin);
+                        tempbox.Text = Convert.ToString(min);
                     }
                 }
                 chtxtflg = false;
@@ -1067,14 +1067,14 @@ namespace welnolor
                 tempbox.Text = new string(getchar);
                 if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
-                    int tempin = tempskill.min, templa = tempskill.max;
-                    if (Convert.ToDouble(tempbox.Text) > templa)
+                    int min = tempskill.min, max = tempskill.max;
+                    if (Convert.ToDouble(tempbox.Text) > max)
                     {
-                        tempbox.Text = Convert.ToString(templa);
+                        tempbox.Text = Convert.ToString(max);
                     }
-                    if (Convert.ToDouble(tempbox.Text) < tempin)
+                    if (Convert.ToDouble(tempbox.Text) < min)
                     {
-                        tempbox.Text = Convert.ToString(tempin);
+                        tempbox.Text = Convert.ToString(min);
                     }
                 }
                 chtxtflg = false;
@@ -1125,14 +1125,14 @@ namespace welnolor
                 tempbox.Text = new string(getchar);
                 if (tempbox.Text != "" && tempbox.Text != "-" && tempbox.Text != "-.")
                 {
-                    int tempin = tempskill.min, templa = tempskill.max;
-                    if (Convert.ToDouble(tempbox.Text) > templa)
+                    int min = tempskill.min, max = tempskill.max;
+                    if (Convert.ToDouble(tempbox.Text) > max)
                     {
-                        tempbox.Text = Convert.ToString(templa);
+                        tempbox.Text = Convert.ToString(max);
                     }
-                    if (Convert.ToDouble(tempbox.Text) < tempin)
+                    if (Convert.ToDouble(tempbox.Text) < min)
                     {
-                        tempbox.Text = Convert.ToString(tempin);
+                        tempbox.Text = Convert.ToString(min);
                     }
                 }
                 chtxtflg = false;

@@ -637,7 +637,7 @@ namespace welnolor
 			if (!chtxtflg)
 			{
 				TextBox txt = sender as TextBox;
-				gridviewskillitem fy = (gridviewskillitem)doubles.cmbboxs[0].SelectedItem;
+				gridviewskillitem gs = (gridviewskillitem)doubles.cmbboxs[0].SelectedItem;
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
@@ -670,8 +670,8 @@ namespace welnolor
 				txt.Text = new string(nums);
 				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
-					int min = fy.min;
-					int max = fy.max;
+					int min = gs.min;
+					int max = gs.max;
 					if (Convert.ToDouble(txt.Text) > max)
 					{
 						txt.Text = Convert.ToString(max);
@@ -694,7 +694,7 @@ namespace welnolor
 			if (!chtxtflg)
 			{
 				TextBox txt = sender as TextBox;
-				gridviewskillitem fy = (gridviewskillitem)doubles.cmbboxs[1].SelectedItem;
+				gridviewskillitem gs = (gridviewskillitem)doubles.cmbboxs[1].SelectedItem;
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
@@ -727,8 +727,8 @@ namespace welnolor
 				txt.Text = new string(nums);
 				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
-					int min = fy.min;
-					int max = fy.max;
+					int min = gs.min;
+					int max = gs.max;
 					if (Convert.ToDouble(txt.Text) > max)
 					{
 						txt.Text = Convert.ToString(max);
@@ -750,7 +750,7 @@ namespace welnolor
 			if (!chtxtflg)
 			{
 				TextBox txt = sender as TextBox;
-				gridviewskillitem fy = (gridviewskillitem)doubles.cmbboxs[2].SelectedItem;
+				gridviewskillitem gs = (gridviewskillitem)doubles.cmbboxs[2].SelectedItem;
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
@@ -783,8 +783,8 @@ namespace welnolor
 				txt.Text = new string(nums);
 				if (txt.Text != "" && txt.Text != "-" && txt.Text != "-.")
 				{
-					int min = fy.min;
-					int max = fy.max;
+					int min = gs.min;
+					int max = gs.max;
 					if (Convert.ToDouble(txt.Text) > max)
 					{
 						txt.Text = Convert.ToString(max);

@@ -641,7 +641,7 @@ namespace welnolor
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
-				bool flg = false;
+				bool dot = false;
 				for (int i = 0; i < nums.Length; i++)
 				{
 					if (nums[i] == '-' && i == 0)
@@ -649,10 +649,10 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && num != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !dot)
 					{
 						nums2[num] = nums[i];
-						flg = true;
+						dot = true;
 						num++;
 					}
 					else if (nums[i] >= '0' && nums[i] <= '9')
@@ -698,7 +698,7 @@ namespace welnolor
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
-				bool flg = false;
+				bool dot = false;
 				for (int i = 0; i < nums.Length; i++)
 				{
 					if (nums[i] == '-' && i == 0)
@@ -706,10 +706,10 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && num != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !dot)
 					{
 						nums2[num] = nums[i];
-						flg = true;
+						dot = true;
 						num++;
 					}
 					else if (nums[i] >= '0' && nums[i] <= '9')
@@ -754,7 +754,7 @@ namespace welnolor
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
-				bool flg = false;
+				bool dot = false;
 				for (int i = 0; i < nums.Length; i++)
 				{
 					if (nums[i] == '-' && i == 0)
@@ -762,10 +762,10 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && num != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !dot)
 					{
 						nums2[num] = nums[i];
-						flg = true;
+						dot = true;
 						num++;
 					}
 					else if (nums[i] >= '0' && nums[i] <= '9')
@@ -941,7 +941,7 @@ namespace welnolor
 				char[] nums = txt.Text.ToCharArray();
 				char[] nums2 = new char[nums.Length];
 				int num = 0;
-				bool flg = false;
+				bool dot = false;
 				for (int i = 0; i < nums.Length; i++)
 				{
 					if (nums[i] == '-' && i == 0)
@@ -949,10 +949,10 @@ namespace welnolor
 						nums2[num] = nums[i];
 						num++;
 					}
-					else if (nums[i] == '.' && num != 0 && !flg)
+					else if (nums[i] == '.' && num != 0 && !dot)
 					{
 						nums2[num] = nums[i];
-						flg = true;
+						dot = true;
 						num++;
 					}
 					else if (nums[i] >= '0' && nums[i] <= '9')

@@ -1149,13 +1149,13 @@ namespace welnolor
                 TextBox tempbox = sender as TextBox;
                 int tempindex = tempbox.SelectionStart;
                 //字符串模块，注意文本框的后面，在SJIS文本下带入汉字后可能会导致乱码
-                int samples = 0;
+                int maxmojis = 0;
                 // Only str0 and str1 get a limit, of 4 and 64 bytes.
                 if (tempbox.Equals(str0))
-                    samples = 4;
+                    maxmojis = 4;
                 else
                     if (tempbox.Equals(str1))
-                    samples = 64;
+                    maxmojis = 64;
                 char[] templist = tempbox.Text.ToCharArray();
                 int strlen = 0;
                 int breakcount = 0;
@@ -1170,14 +1170,14 @@ namespace welnolor
                         // A two-byte char that reaches the limit exactly is kept, and one that
                         // would pass it is dropped whole. In str0, "abc中" becomes "abc", but "ab中"
                         // stays.
-                        if (strlen + 2 < samples)
+                        if (strlen + 2 < maxmojis)
                             strlen += 2;
                         else
                         {
-                            if (strlen + 2 == samples)
+                            if (strlen + 2 == maxmojis)
                             {
                                 //这里的操作完全是为了避免半个汉字乱码
-                                strlen = samples;
+                                strlen = maxmojis;
                                 i++;
                                 breakcount = 1;
                                 break;
@@ -1188,13 +1188,13 @@ namespace welnolor
                     }
                     else
                     {
-                        if (strlen + 1 < samples)
+                        if (strlen + 1 < maxmojis)
                             strlen++;
                         else
                         {
-                            if (strlen + 1 == samples)
+                            if (strlen + 1 == maxmojis)
                             {
-                                strlen = samples;
+                                strlen = maxmojis;
                                 i++;
                                 breakcount = 1;
                                 break;
@@ -1216,14 +1216,14 @@ namespace welnolor
                     {
                         if (templist[i] > 255)
                         {
-                            if (strlen + 2 < samples)
+                            if (strlen + 2 < maxmojis)
                                 strlen += 2;
                             else
                             {
-                                if (strlen + 2 == samples)
+                                if (strlen + 2 == maxmojis)
                                 {
                                     //这里的操作完全是为了避免半个汉字乱码
-                                    strlen = samples;
+                                    strlen = maxmojis;
                                     i++;
                                     breakcount = 1;
                                     break;
@@ -1234,13 +1234,13 @@ namespace welnolor
                         }
                         else
                         {
-                            if (strlen + 1 < samples)
+                            if (strlen + 1 < maxmojis)
                                 strlen++;
                             else
                             {
-                                if (strlen + 1 == samples)
+                                if (strlen + 1 == maxmojis)
                                 {
-                                    strlen = samples;
+                                    strlen = maxmojis;
                                     i++;
                                     breakcount = 1;
                                     break;

@@ -419,11 +419,11 @@ namespace welnolor
             // stop writing into this slot.
             sp.Children.Clear();
             if (cb.SelectedItem == null) return;
-            gridviewskillitem skj = (gridviewskillitem)cb.SelectedItem;
+            gridviewskillitem gs = (gridviewskillitem)cb.SelectedItem;
             // Offset 54 packs everything into one byte. Bits 4 and 5 come from the list (through
             // case 101), and bits 2, 3, 6 and 7 come from the check boxes, so each control changes
             // only its own bits.
-            if (skj.offs == 54)
+            if (gs.offs == 54)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -477,7 +477,7 @@ namespace welnolor
                 cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                 sp.Children.Add(cbbk);
             }
-            else if (skj.offs == 55)
+            else if (gs.offs == 55)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -498,7 +498,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs == 57)
+            else if (gs.offs == 57)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -519,7 +519,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs == 59)
+            else if (gs.offs == 59)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -540,7 +540,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs == 61)
+            else if (gs.offs == 61)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -561,7 +561,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs == 78)
+            else if (gs.offs == 78)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -608,7 +608,7 @@ namespace welnolor
                 sp.Children.Add(cbbk);
 
             }
-            else if (skj.offs == 115)
+            else if (gs.offs == 115)
             {
                
                         // Offset 115 is five bits, 0 to 4, which matches its maximum of 31 in
@@ -650,69 +650,69 @@ namespace welnolor
                         cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                         sp.Children.Add(cbbk);
             }
-            else if(skj.offs>121 && skj.offs<128)
+            else if(gs.offs>121 && gs.offs<128)
             {                
                     CheckBox cbbk;
                     cbbk = new CheckBox();    
                     cbbk.Height = 16;
                     // Each offset from 122 to 127 owns eight consecutive names. Offset 127 reads
                     // entries 40 to 47, so lastskillsname needs at least 48 entries.
-                    cbbk.Content =Convert.ToString(0)+"_"+ MainWindow.mw.lastskillsname[(skj.offs-122)*8];
+                    cbbk.Content =Convert.ToString(0)+"_"+ MainWindow.mw.lastskillsname[(gs.offs-122)*8];
                     Binding bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(1) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8+1];
+                    cbbk.Content = Convert.ToString(1) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8+1];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+1) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(2) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + 2];
+                    cbbk.Content = Convert.ToString(2) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 2];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+2) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(3) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + 3];
+                    cbbk.Content = Convert.ToString(3) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 3];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+3) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(4) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + 4];
+                    cbbk.Content = Convert.ToString(4) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 4];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+4) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(5) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + 5];
+                    cbbk.Content = Convert.ToString(5) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 5];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+5) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(6) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + 6];
+                    cbbk.Content = Convert.ToString(6) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 6];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+6) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
                     cbbk = new CheckBox();
                     cbbk.Height = 16;
-                    cbbk.Content = Convert.ToString(7) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + 7];
+                    cbbk.Content = Convert.ToString(7) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + 7];
                     bd = new Binding("[" + Convert.ToString(doubles.dou.Length + num * 16+7) + "]");
                     bd.Mode = BindingMode.TwoWay;
                     cbbk.SetBinding(CheckBox.IsCheckedProperty, bd);
                     sp.Children.Add(cbbk);
             }
-            else if (skj.offs == 28)
+            else if (gs.offs == 28)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -733,7 +733,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs == 29)
+            else if (gs.offs == 29)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -754,7 +754,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs == 37)
+            else if (gs.offs == 37)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -775,7 +775,7 @@ namespace welnolor
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
             }
-            else if (skj.offs != 0)
+            else if (gs.offs != 0)
             {
                 TextBlock temptxbk;
                 temptxbk = new TextBlock();
@@ -804,7 +804,7 @@ namespace welnolor
                 else
                 tempbox.TextChanged += this.skill0_TextChanged;
                 // The tooltip shows the same range that the TextChanged handler clamps to.
-                tempbox.ToolTip = Convert.ToString(skj.min)+ "—" +Convert.ToString(skj.max);
+                tempbox.ToolTip = Convert.ToString(gs.min)+ "—" +Convert.ToString(gs.max);
                 sp.Children.Add(tempbox);
             }
         }

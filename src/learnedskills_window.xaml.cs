@@ -357,10 +357,10 @@ namespace welnolor
             dou0.ItemsSource = wskills;
             // Setting SelectedItem fires skill0_SelectionChanged. A match leaves dou[0] unchanged,
             // so the loaded value survives.
-            foreach (gridviewskillitem tips in wskills)
+            foreach (gridviewskillitem it in wskills)
             {
-                if (tips.offs == doubles.dou[0])
-                    dou0.SelectedItem = tips;
+                if (it.offs == doubles.dou[0])
+                    dou0.SelectedItem = it;
             }
             // With no match, row 0 is selected. The handler then zeroes the value and builds
             // nothing, so no control reads cmbboxs before it is filled below.
@@ -368,28 +368,28 @@ namespace welnolor
                 dou0.SelectedItem = wskills[0];
             //第二个cmb的实体
             dou2.ItemsSource = wskills;
-            foreach (gridviewskillitem tips in wskills)
+            foreach (gridviewskillitem it in wskills)
             {
-                if (tips.offs == doubles.dou[2])
-                    dou2.SelectedItem = tips;
+                if (it.offs == doubles.dou[2])
+                    dou2.SelectedItem = it;
             }
             if (dou2.SelectedItem == null)
                 dou2.SelectedItem = wskills[0];
             //第三个cmb的实体
             dou4.ItemsSource = wskills;
-            foreach (gridviewskillitem tips in wskills)
+            foreach (gridviewskillitem it in wskills)
             {
-                if (tips.offs == doubles.dou[4])
-                    dou4.SelectedItem = tips;
+                if (it.offs == doubles.dou[4])
+                    dou4.SelectedItem = it;
             }
             if (dou4.SelectedItem == null)
                 dou4.SelectedItem = wskills[0];
             //第四个cmb的实体
             dou6.ItemsSource = wskills;
-            foreach (gridviewskillitem tips in wskills)
+            foreach (gridviewskillitem it in wskills)
             {
-                if (tips.offs == doubles.dou[6])
-                    dou6.SelectedItem = tips;
+                if (it.offs == doubles.dou[6])
+                    dou6.SelectedItem = it;
             }
             if (dou6.SelectedItem == null)
                 dou6.SelectedItem = wskills[0];

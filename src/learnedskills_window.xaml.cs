@@ -1383,12 +1383,12 @@ namespace welnolor
                     // If the slot has no selected type, the value reads as the boxed int 0.
                     if (cmbboxs[i].SelectedItem == null)
                         return 0;
-                    gridviewskillitem tempgvsi = (gridviewskillitem)cmbboxs[i].SelectedItem;
+                    gridviewskillitem gi = (gridviewskillitem)cmbboxs[i].SelectedItem;
                     double realvalue = dou[index];//读取数据用的缓存接口，参考读取表格模块
                     /*偏移值 显示方法  修改形式    最小值  最大值
                       "技能修改实例","偏移值","修改方式","修改形式","修改下限","修改上限"          
                     */
-                    switch (tempgvsi.way)//获得该数据是怎么保存的
+                    switch (gi.way)//获得该数据是怎么保存的
                     {
                         // The storage width is undone first and the display scaling second. The
                         // setter applies the same two steps in the opposite order, so each pair of
@@ -1412,7 +1412,7 @@ namespace welnolor
                             realvalue = 0;
                             break;
                     }
-                    switch (tempgvsi.change)//获得该数据显示时的方式
+                    switch (gi.change)//获得该数据显示时的方式
                     {
                         // Scale factors must match the setter's. Each row's min and max are in
                         // display units, so the stored number is display times the factor: 4095 ×
@@ -1562,10 +1562,10 @@ namespace welnolor
                     }
                     // The selected type decides how the value is encoded, so the slot's combo must
                     // have a selection before a value is written.
-                    gridviewskillitem tempgvsi = (gridviewskillitem)cmbboxs[i].SelectedItem;//语句简写
+                    gridviewskillitem gi = (gridviewskillitem)cmbboxs[i].SelectedItem;//语句简写
                     double old = dou[index];//读取数据用的缓存接口，参考读取表格模块
                     double val = Convert.ToDouble(value);
-                    switch (tempgvsi.change)//获得该数据显示时的方式
+                    switch (gi.change)//获得该数据显示时的方式
                     {
                         // Display scaling comes first and the width mask second, the reverse of
                         // the getter.
@@ -1665,7 +1665,7 @@ namespace welnolor
                             break;
                     }
 
-                    switch (tempgvsi.way)//获得该数据是怎么保存的
+                    switch (gi.way)//获得该数据是怎么保存的
                     {
                         case 0:
                             // Convert.ToInt32 rounds to the nearest integer, with halves going to

@@ -76,10 +76,10 @@ namespace welnolor
                 // A match leaves the loaded pair as it is. With no match, row 0 is selected and
                 // its handler zeroes the pair, as in learnedskills_window.
                 doubles.cmbboxs[i].ItemsSource = wskills;
-                foreach (learnedskills_window.gridviewskillitem tips in wskills)
+                foreach (learnedskills_window.gridviewskillitem it in wskills)
                 {
-                    if (tips.offs == doubles.dou[learnedskills_window.skilldounum[i]])
-                        doubles.cmbboxs[i].SelectedItem = tips;
+                    if (it.offs == doubles.dou[learnedskills_window.skilldounum[i]])
+                        doubles.cmbboxs[i].SelectedItem = it;
                 }
                 if (doubles.cmbboxs[i].SelectedItem == null)
                     doubles.cmbboxs[i].SelectedItem = wskills[0];

@@ -436,12 +436,12 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = atthp;
-                foreach (gridviewskillwayitem Attack in atthp)
+                foreach (gridviewskillwayitem it in atthp)
                 {
                     // A list item is preselected only when its num equals the decoded value. A
                     // value outside the list leaves the list empty, with no fallback.
-                    if (Attack.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Attack;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -490,10 +490,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = attri0;
-                foreach (gridviewskillwayitem Attribute in attri0)
+                foreach (gridviewskillwayitem it in attri0)
                 {
-                    if (Attribute.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Attribute;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -511,10 +511,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = attri1;
-                foreach (gridviewskillwayitem Attribute in attri1)
+                foreach (gridviewskillwayitem it in attri1)
                 {
-                    if (Attribute.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Attribute;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -532,10 +532,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = attri2;
-                foreach (gridviewskillwayitem Attribute in attri2)
+                foreach (gridviewskillwayitem it in attri2)
                 {
-                    if (Attribute.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Attribute;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -553,10 +553,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = attri3;
-                foreach (gridviewskillwayitem Attribute in attri3)
+                foreach (gridviewskillwayitem it in attri3)
                 {
-                    if (Attribute.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Attribute;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -577,10 +577,10 @@ namespace welnolor
                 // lets the three check boxes below, bound to bits 10, 11 and 12, share the same
                 // value.
                 tempcmb.ItemsSource = abili;
-                foreach (gridviewskillwayitem Ability in abili)
+                foreach (gridviewskillwayitem it in abili)
                 {
-                    if (Ability.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Ability;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -725,10 +725,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = armys;
-                foreach (gridviewskillwayitem Army in armys)
+                foreach (gridviewskillwayitem it in armys)
                 {
-                    if (Army.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Army;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -746,10 +746,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = syss;
-                foreach (gridviewskillwayitem Sys in syss)
+                foreach (gridviewskillwayitem it in syss)
                 {
-                    if (Sys.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Sys;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);
@@ -767,10 +767,10 @@ namespace welnolor
                 tempcmb.Width = 80;
                 tempcmb.DisplayMemberPath = "name";
                 tempcmb.ItemsSource = attac;
-                foreach (gridviewskillwayitem Attack in attac)
+                foreach (gridviewskillwayitem it in attac)
                 {
-                    if (Attack.num == (double)doubles[skilldounum[num] + 1])
-                        tempcmb.SelectedItem = Attack;
+                    if (it.num == (double)doubles[skilldounum[num] + 1])
+                        tempcmb.SelectedItem = it;
                 }
                 tempcmb.SelectionChanged += skill_SelectionChanged;
                 sp.Children.Add(tempcmb);

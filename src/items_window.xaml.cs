@@ -120,11 +120,11 @@ namespace welnolor
         {
             sp.Children.Clear();
             if (cb.SelectedItem == null) return;
-            learnedskills_window.gridviewskillitem skj = (learnedskills_window.gridviewskillitem)cb.SelectedItem;
+            learnedskills_window.gridviewskillitem gs = (learnedskills_window.gridviewskillitem)cb.SelectedItem;
             string text = "";
             string[] list = null;
             string[] bits = new string[16];
-            switch (skj.offs)
+            switch (gs.offs)
             {
                 case 54: text = "直接攻击体力"; list = learnedskills_window.attackhp; bits[2] = "致伤无效"; bits[3] = "捕缚无效"; bits[6] = "体力下降无效"; bits[7] = "自动归阵"; break;
                 case 55: text = "特攻教师属性"; list = items.attributes; break;
@@ -138,9 +138,9 @@ namespace welnolor
                 case 37: text = "强制特攻"; list = items.attaract; break;
                 default:
                     // Offsets 122 to 127 each own eight names of lastskillsname.
-                    if (skj.offs > 121 && skj.offs < 128)
-                        for (int i = 0; i < 8; i++) bits[i] = Convert.ToString(i) + "_" + MainWindow.mw.lastskillsname[(skj.offs - 122) * 8 + i];
-                    else if (skj.offs != 0)
+                    if (gs.offs > 121 && gs.offs < 128)
+                        for (int i = 0; i < 8; i++) bits[i] = Convert.ToString(i) + "_" + MainWindow.mw.lastskillsname[(gs.offs - 122) * 8 + i];
+                    else if (gs.offs != 0)
                         text = "修改值";
                     break;
             }
@@ -160,7 +160,7 @@ namespace welnolor
                 List<learnedskills_window.gridviewskillwayitem> ways = new List<learnedskills_window.gridviewskillwayitem>();
                 for (int i = 0; i < list.Length; i++)
                 {
-                    ways.Add(new learnedskills_window.gridviewskillwayitem(i, list[i], skj.num));
+                    ways.Add(new learnedskills_window.gridviewskillwayitem(i, list[i], gs.num));
                 }
                 tempcmb.ItemsSource = ways;
                 // Preselected before the handler is attached, so showing the value writes nothing.
@@ -183,7 +183,7 @@ namespace welnolor
                 bd.Mode = BindingMode.TwoWay;
                 tempbox.SetBinding(TextBox.TextProperty, bd);
                 tempbox.TextChanged += textBox_dou_TextChanged;
-                tempbox.ToolTip = Convert.ToString(skj.min) + "—" + Convert.ToString(skj.max);
+                tempbox.ToolTip = Convert.ToString(gs.min) + "—" + Convert.ToString(gs.max);
                 sp.Children.Add(tempbox);
             }
             for (int i = 0; i < bits.Length; i++)
